@@ -1,0 +1,7 @@
+namespace Valtatro.Golf.GUI.SmallWorlds
+{
+	public interface ISmallWorldsModel
+	{
+		bool ShowDialog { get; set; }
+	}
+}
