@@ -28,20 +28,18 @@ public class AdvertisingConfig : JsonSerializable
     {
         LitJson.JsonData data = LitJson.JsonMapper.ToObject(json);
 
-        // LitJson indexers may throw on a missing key rather than return null, so these checks may
-        // not protect against absent fields.
-        if (data["FlurryWeighting"] != null) FlurryWeighting = (int)data["FlurryWeighting"];
-        if (data["ChartBoostWeighting"] != null) ChartBoostWeighting = (int)data["ChartBoostWeighting"];
-        if (data["AdMobWeighting"] != null) AdMobWeighting = (int)data["AdMobWeighting"];
+        if (data.ContainsKey("FlurryWeighting")) FlurryWeighting = (int)data["FlurryWeighting"];
+        if (data.ContainsKey("ChartBoostWeighting")) ChartBoostWeighting = (int)data["ChartBoostWeighting"];
+        if (data.ContainsKey("AdMobWeighting")) AdMobWeighting = (int)data["AdMobWeighting"];
 
         // The value is cast to int, so a fractional JSON value here or in
         // TryAnotherProviderTimeframe will not come through as a fraction.
-        if (data["InterstitialMinInterval"] != null) InterstitialMinInterval = (int)data["InterstitialMinInterval"];
+        if (data.ContainsKey("InterstitialMinInterval")) InterstitialMinInterval = (int)data["InterstitialMinInterval"];
 
-        if (data["TryAnotherProviderTimeframe"] != null) TryAnotherProviderTimeframe = (int)data["TryAnotherProviderTimeframe"];
+        if (data.ContainsKey("TryAnotherProviderTimeframe")) TryAnotherProviderTimeframe = (int)data["TryAnotherProviderTimeframe"];
 
-        if (data["InterstitialMinAdLevelIndex"] != null) InterstitialMinAdLevelIndex = (int)data["InterstitialMinAdLevelIndex"];
-        if (data["InterstitialLevelsPerAd"] != null) InterstitialLevelsPerAd = (int)data["InterstitialLevelsPerAd"];
+        if (data.ContainsKey("InterstitialMinAdLevelIndex")) InterstitialMinAdLevelIndex = (int)data["InterstitialMinAdLevelIndex"];
+        if (data.ContainsKey("InterstitialLevelsPerAd")) InterstitialLevelsPerAd = (int)data["InterstitialLevelsPerAd"];
 
         // Loaded is set only when parsing finishes without an exception.
         Loaded = true;

@@ -26,7 +26,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager> {
         flurrySession.EndSession();
     }
 
-    public void LogEvent(CustomEvent customEvent, bool IsTimed)
+    public void LogEvent(CustomEvent customEvent, bool IsTimed = false)
     {
         // Checkpoints reach the hook before the event itself is logged.
         if(customEvent.IsCheckpoint) {

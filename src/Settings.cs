@@ -173,16 +173,16 @@ public class Settings : JsonSerializable
 		// listener volume. A JSON value of the wrong type makes the cast throw.
 		JsonData jsonData = JsonMapper.ToObject(json);
 		
-		if (jsonData["Mute"] != null)
+		if (jsonData.ContainsKey("Mute"))
 			Mute = (bool)jsonData["Mute"];
 		
-		if (jsonData["MusicMute"] != null)
+		if (jsonData.ContainsKey("MusicMute"))
 			MusicMute = (bool)jsonData["MusicMute"];
 		
-		if (jsonData["AdsEnabled"] != null)
+		if (jsonData.ContainsKey("AdsEnabled"))
 			AdsEnabled = (bool)jsonData["AdsEnabled"];
 		
-		if (jsonData["Quality"] != null)
+		if (jsonData.ContainsKey("Quality"))
 			Quality = (int)jsonData["Quality"];
 	}
 

@@ -16,7 +16,7 @@ public class SmallWorldsConfig : JsonSerializable
 	public void FromJson(string json)
 	{
 		JsonData jsonData = JsonMapper.ToObject(json);
-		if (jsonData["Url"] != null)
+		if (jsonData.ContainsKey("Url"))
 		{
 			Url = (string)jsonData["Url"];
 		}

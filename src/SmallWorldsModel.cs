@@ -4,6 +4,7 @@ using UnityEngine;
 using LitJson;
 using Valtatro.Golf.GUI.SmallWorlds;
 using EZData;
+using Valtatro.Golf.Services.SmallWorlds.Model;
 
 public class SmallWorldsModel : Singleton<SmallWorldsModel>, ISmallWorldsModel
 {

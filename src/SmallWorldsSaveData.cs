@@ -1,4 +1,5 @@
 using LitJson;
+using Valtatro.Golf.Services.SmallWorlds.Model;
 using System.Text;
 using UnityEngine;
 
@@ -32,7 +33,7 @@ public class SmallWorldsSaveData : JsonSerializable
 	{
 		JsonData jsonData = JsonMapper.ToObject (json);
 
-		if (jsonData ["Credentials"] != null) {
+		if (jsonData.ContainsKey("Credentials")) {
 			Credentials = new LoginJson ();
 			Credentials.FromJson ((string)jsonData ["Credentials"]);
 		}

@@ -1,8 +1,10 @@
 // Stand-ins for the AdMob, Chartboost and Flurry ad plugins for Android (and Flurry's iOS event
-// hub). No ad network is reached: a fetch fills unless a test sets Fill to false, a shown ad is
-// printed and closed on later frames, and every event arrives on a later frame, never inside the
-// call that asked.
+// hub), and for Flurry's analytics, which prints each session change and event. No network is
+// reached: a fetch fills unless a test sets Fill to false, a shown ad is printed and closed on
+// later frames, and every event arrives on a later frame, never inside the call that asked.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class AdMobAndroid
@@ -128,6 +130,40 @@ public enum FlurryAdPlacement
 public static class FlurryAndroid
 {
 	public static bool Fill = true;
+
+	/// <summary>Every analytics line printed so far, for tests to read.</summary>
+	public static readonly List<string> Logged = new List<string>();
+
+	private static void Log(string line)
+	{
+		Logged.Add(line);
+		Console.WriteLine("[analytics] " + line);
+	}
+
+	public static void onStartSession(string apiKey)
+	{
+		Log("session start");
+	}
+
+	public static void onEndSession()
+	{
+		Log("session end");
+	}
+
+	public static void logEvent(string eventName, bool isTimed)
+	{
+		Log(eventName + (isTimed ? " (timed)" : string.Empty));
+	}
+
+	public static void logEvent(string eventName, Dictionary<string, string> parameters, bool isTimed)
+	{
+		Log(eventName + (isTimed ? " (timed)" : string.Empty) + " " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)));
+	}
+
+	public static void endTimedEvent(string eventName)
+	{
+		Log(eventName + " ended");
+	}
 
 	public static void fetchAdsForSpace(string adSpace, FlurryAdPlacement adSize)
 	{

@@ -50,7 +50,7 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			return other is Object ? this == (Object)other : other == null && IsNull(this);
+			return ReferenceEquals(this, other) || (other == null && IsNull(this));
 		}
 
 		public override int GetHashCode()

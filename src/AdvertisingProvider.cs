@@ -1,0 +1,6 @@
+public enum AdvertisingProvider
+{
+    Flurry,
+    Chartboost,
+    AdMob
+}

@@ -1,0 +1,6 @@
+public enum CrystalState
+{
+    Empty,
+    Inactive,
+    Active
+}

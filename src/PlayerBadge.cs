@@ -1,0 +1,6 @@
+public class PlayerBadge
+{
+	public Badge Badge;
+	public bool Unlocked;
+	public bool Redeemed;
+}

@@ -1,0 +1,5 @@
+public class PlayerSuit
+{
+	public Suit Suit;
+	public bool Unlocked;
+}

@@ -1,0 +1,6 @@
+public enum ScoreType
+{
+	Crystals,
+	Coins,
+	TMinus
+}

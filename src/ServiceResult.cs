@@ -1,0 +1,7 @@
+/// <summary>
+/// A successful service answer with no data.
+/// </summary>
+public class ServiceResult
+{
+	public string Message;
+}

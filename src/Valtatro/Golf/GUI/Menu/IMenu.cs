@@ -1,0 +1,9 @@
+namespace Valtatro.Golf.GUI.Menu
+{
+    public interface IMenu
+    {
+        bool Visible { get; set; }
+
+        void Back();
+    }
+}

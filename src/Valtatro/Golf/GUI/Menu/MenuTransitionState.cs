@@ -1,0 +1,9 @@
+namespace Valtatro.Golf.GUI.Menu
+{
+    public enum MenuTransitionState
+    {
+        Start,
+        Switch,
+        End
+    }
+}

@@ -1,0 +1,6 @@
+namespace Valtatro.Golf.GUI.Preloader
+{
+	public interface IPreloaderModel
+	{
+	}
+}
