@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs one play of a level: the countdown from the level's allowed time, pause, failure and
-/// completion when the player reaches the launchpad this component sits on.
+/// completion when the player reaches the launchpad.
 /// </summary>
 public class GameManager : Singleton<GameManager>
 {
@@ -47,9 +47,14 @@ public class GameManager : Singleton<GameManager>
 		}
 	}
 
-	public void OnTriggerEnter(Collider other)
+	void Start()
 	{
-		if (LocalPlayer != null && other != null && other.gameObject == LocalPlayer.gameObject && Game.InPlay)
+		Launchpad.GetComponent<TriggerZoneEffect>().Activated += OnLaunchpadActivated;
+	}
+
+	private void OnLaunchpadActivated(object sender, EventArgs e)
+	{
+		if (Game.InPlay)
 		{
 			Complete();
 		}

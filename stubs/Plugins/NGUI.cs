@@ -102,7 +102,10 @@ public class UIDraggableCamera : MonoBehaviour
 	}
 }
 
-/// <summary>Runs a tween from 0 to 1 over duration, then calls onFinished and disables itself.</summary>
+/// <summary>
+/// Runs a tween from 0 to 1 over duration, then calls onFinished and the eventReceiver's
+/// callWhenFinished method, and disables itself.
+/// </summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public delegate void OnFinished(UITweener tween);
@@ -110,6 +113,8 @@ public abstract class UITweener : MonoBehaviour
 	private float factor;
 
 	public OnFinished onFinished;
+	public GameObject eventReceiver;
+	public string callWhenFinished;
 	public float duration = 1;
 
 	public float tweenFactor
@@ -138,6 +143,10 @@ public abstract class UITweener : MonoBehaviour
 			if (onFinished != null)
 			{
 				onFinished(this);
+			}
+			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+			{
+				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

@@ -223,8 +223,8 @@ namespace UnityEngine
 		public Component AddComponent(string className)
 		{
 			Type type = AppDomain.CurrentDomain.GetAssemblies()
-				.Select(a => a.GetType(className, false))
-				.FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
+				.SelectMany(a => a.GetTypes())
+				.FirstOrDefault(t => t.Name == className && typeof(Component).IsAssignableFrom(t));
 			if (type == null)
 			{
 				Debug.LogError("AddComponent: no component class named " + className);

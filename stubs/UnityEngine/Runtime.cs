@@ -134,13 +134,11 @@ namespace UnityEngine
 			Engine.ApplicationQuit();
 		}
 
-		/// <summary>Writes a blank placeholder PNG in the data folder.</summary>
+		/// <summary>Writes a blank placeholder PNG to the path, relative to the working folder.</summary>
 		public static void CaptureScreenshot(string filename)
 		{
-			string path = Path.Combine(persistentDataPath, filename);
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-			File.WriteAllBytes(path, Texture2D.BlankPng);
-			Debug.Log("Screenshot written to " + path);
+			File.WriteAllBytes(filename, Texture2D.BlankPng);
+			Debug.Log("Screenshot written to " + Path.GetFullPath(filename));
 		}
 	}
 

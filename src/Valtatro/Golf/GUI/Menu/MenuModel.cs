@@ -115,6 +115,9 @@ namespace Valtatro.Golf.GUI.Menu
             {
                 root.SelectedMenu = root.MainMenu;
             }
+            // The first menu opens without a transition, so it is complete at once.
+            root.SelectedMenu.TransitionComplete = true;
+            root.MenusVisible = true;
         }
 
         void OnDestroy()

@@ -1,0 +1,315 @@
+using System;
+using AndroidDeviceDetection;
+using Quality;
+using UnityEngine;
+using Valtatro.Golf.GUI.Menu;
+
+/// <summary>
+/// The scenes the engine would load: each builder creates the objects, components and serialised
+/// values its scene holds. Sounds, materials and art are blank placeholders.
+/// </summary>
+public static class Scenes
+{
+	/// <summary>The backend's address: the config document is at ServerUrl + "config".</summary>
+	public static string ServerUrl = "http://127.0.0.1:8080/";
+
+	public static void Register()
+	{
+		Engine.RegisterScene("Preloader", Preloader);
+		Engine.RegisterScene(LevelManager.MenuScene, StartMenu);
+		TextAsset content = (TextAsset)Resources.Load("Content");
+		foreach (LitJson.JsonData level in LitJson.JsonMapper.ToObject(content.text)["Levels"])
+		{
+			Engine.RegisterScene((string)level["Scene"], Level);
+		}
+	}
+
+	public static void Preloader()
+	{
+		Managers();
+		GameObject view = View("Preloader");
+		GameObject model = new GameObject("PreloaderModel");
+		PreloaderViewModel viewModel = model.AddComponent<PreloaderViewModel>();
+		viewModel.Model = model.AddComponent<PreloaderModel>();
+		viewModel.View = view.GetComponent<NguiRootContext>();
+	}
+
+	public static void StartMenu()
+	{
+		Managers();
+		new GameObject("TitleScreen").AddComponent<TitleScreenController>();
+
+		GameObject menuView = View("Menu");
+		GameObject menu = new GameObject("MenuModel");
+		MenuViewModel menuViewModel = menu.AddComponent<MenuViewModel>();
+		menuViewModel.Model = menu.AddComponent<MenuModel>();
+		menuViewModel.View = menuView.GetComponent<NguiRootContext>();
+		menuViewModel.NavSound = Clip("nav");
+		menuViewModel.NavGalaxySound = Clip("nav-galaxy");
+		menuViewModel.NavBackSound = Clip("nav-back");
+		menuViewModel.LevelPlaySound = Clip("level-play");
+
+		GameObject accountView = View("Account");
+		GameObject account = new GameObject("AccountModel");
+		SmallWorldsViewModel accountViewModel = account.AddComponent<SmallWorldsViewModel>();
+		accountViewModel.Model = account.AddComponent<SmallWorldsModel>();
+		accountViewModel.Model.AvatarThumbMaterial = Material("avatar");
+		accountViewModel.View = accountView.GetComponent<NguiRootContext>();
+	}
+
+	/// <summary>
+	/// One level: a small planet with the ball on top, the launchpad a quarter turn away, pickups,
+	/// a boost pad, a gate and a spike pad on the way, and the HUD, pause and level-complete views.
+	/// </summary>
+	public static void Level()
+	{
+		Managers();
+		new GameObject("Planet").transform.localScale = Vector3.one * 2;
+
+		GameObject launchpad = Trigger("Launchpad", new Vector3(0, 0, 1));
+		launchpad.AddComponent<TriggerZoneEffect>();
+		new GameObject("GameManager").AddComponent<GameManager>().Launchpad = launchpad.transform;
+
+		GameObject camera = new GameObject("Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 9, 0);
+		camera.transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
+		camera.AddComponent<Camera>();
+		OrbitalCameraController orbit = camera.AddComponent<OrbitalCameraController>();
+		orbit.Distance = 8;
+		orbit.MinDistance = 5;
+		orbit.MaxDistance = 12;
+
+		Player();
+
+		Pickup(Trigger("Crystal", new Vector3(0.7f, 0.7f, 0)), global::Pickup.PickupType.Crystal, 1);
+		Pickup(Trigger("Coins", new Vector3(-0.7f, 0.7f, 0)), global::Pickup.PickupType.Coins, 10);
+		Pickup(Trigger("Clock", new Vector3(0, 0.7f, -0.7f)), global::Pickup.PickupType.Time, 5);
+
+		SpeedBoostPadEffect boost = Trigger("BoostPad", new Vector3(0, 0.9f, 0.4f)).AddComponent<SpeedBoostPadEffect>();
+		boost.SpeedAdded = 2;
+
+		GameObject gate = new GameObject("Gate");
+		gate.transform.position = new Vector3(0, 0.7f, 0.7f);
+		gate.AddComponent<AudioSource>();
+		PopupGateEffect popup = gate.AddComponent<PopupGateEffect>();
+		popup.Gate = Child(gate, "Door");
+		popup.OpenSound = Clip("gate-open");
+		popup.CloseSound = Clip("gate-close");
+
+		GameObject spikes = Trigger("SpikePad", new Vector3(0.4f, 0.9f, 0));
+		spikes.AddComponent<AudioSource>();
+		SpikePadEffect spikePad = spikes.AddComponent<SpikePadEffect>();
+		spikePad.Gate = Child(spikes, "Spikes");
+		spikePad.StunEffect = Prefab("SpikeStun", typeof(PoolObject), typeof(PlayerDamageEffect));
+
+		Hud();
+
+		GameObject pausedView = View("Paused");
+		GameObject paused = new GameObject("PausedModel");
+		PausedViewModel pausedViewModel = paused.AddComponent<PausedViewModel>();
+		pausedViewModel.Model = paused.AddComponent<PausedModel>();
+		pausedViewModel.View = pausedView.GetComponent<NguiRootContext>();
+
+		GameObject completeView = View("LevelComplete");
+		Tween(completeView, "TMinus", "TMinusTweened", null);
+		Tween(completeView, "TotalCrystals", "TotalCrystalsTweened", null);
+		GameObject complete = new GameObject("LevelCompleteModel");
+		LevelCompleteViewModel completeViewModel = complete.AddComponent<LevelCompleteViewModel>();
+		completeViewModel.Model = complete.AddComponent<LevelCompleteModel>();
+		completeViewModel.View = completeView.GetComponent<NguiRootContext>();
+	}
+
+	/// <summary>The managers every scene holds; those kept across scenes drop their later copies.</summary>
+	private static void Managers()
+	{
+		GameObject managers = new GameObject("Managers");
+		managers.AddComponent<SaveManager>();
+		managers.AddComponent<SettingsManager>();
+		managers.AddComponent<AnalyticsManager>();
+		managers.AddComponent<AdvertisingManagerInit>();
+		managers.AddComponent<AdvertisingSoundManager>();
+		managers.AddComponent<IabManager>();
+		managers.AddComponent<ScreenOrientationController>();
+		managers.AddComponent<FramerateQuality>();
+		managers.AddComponent<ShaderQuality>();
+		managers.AddComponent<TakeScreenshot>();
+		AndroidDeviceDetector detector = managers.AddComponent<AndroidDeviceDetector>();
+		detector.DeviceList = (TextAsset)Resources.Load("DeviceList");
+		detector.GPUList = (TextAsset)Resources.Load("GPUList");
+		detector.FastThreshold = 10;
+		detector.SimpleThreshold = 20;
+		detector.GoodThreshold = 40;
+		detector.BeautifulThreshold = 60;
+		detector.FantasticThreshold = 80;
+		managers.AddComponent<QualityManager>();
+
+		new GameObject("ConfigManager").AddComponent<ConfigManager>().Url = ServerUrl + "config";
+		new GameObject("LevelManager").AddComponent<LevelManager>();
+		new GameObject("SmallWorldsSession").AddComponent<SmallWorldsSession>();
+		new GameObject("SmallWorldsManager").AddComponent<SmallWorldsManager>();
+
+		GameObject uiCamera = new GameObject("UICamera");
+		uiCamera.AddComponent<Camera>().orthographic = true;
+		uiCamera.AddComponent<UICamera>();
+	}
+
+	/// <summary>The ball with its suit parts and aim indicator.</summary>
+	private static void Player()
+	{
+		GameObject player = new GameObject("Player");
+		player.tag = "Player";
+		player.transform.position = new Vector3(0, 1, 0);
+		player.AddComponent<Rigidbody>().drag = 2;
+		player.AddComponent<SphereCollider>().radius = 0.1f;
+		player.AddComponent<AudioSource>();
+		player.AddComponent<PlayerState>();
+		PlayerController controller = player.AddComponent<PlayerController>();
+		PlayerImpacts impacts = player.AddComponent<PlayerImpacts>();
+		impacts.Sounds = new[] { Clip("impact") };
+
+		GameObject model = Child(player, "Model");
+		model.AddComponent<Animator>();
+		model.AddComponent<MeshRenderer>().sharedMaterial = Material("suit");
+		PlayerSuitMaterial suitMaterial = model.AddComponent<PlayerSuitMaterial>();
+		suitMaterial.SuitMaterials = new Material[5];
+		for (int i = 0; i < 5; i++)
+		{
+			suitMaterial.SuitMaterials[i] = Material("suit" + i);
+		}
+		impacts.PlayerModel = model;
+
+		GameObject suits = Child(player, "Suits");
+		PlayerSuitSelector selector = suits.AddComponent<PlayerSuitSelector>();
+		selector.SuitOptions = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			selector.SuitOptions[i] = Child(suits, "Suit" + i);
+		}
+		GameObject suitSound = Child(player, "SuitSound");
+		suitSound.AddComponent<AudioSource>();
+		suitSound.AddComponent<PlayerSuitController>();
+
+		GameObject shield = Child(player, "Shield");
+		shield.AddComponent<ParticleSystem>();
+		shield.AddComponent<PlayerShieldColor>().Colors = new[] { Color.black, Color.white, Color.white, Color.white, Color.white };
+		PlayerShieldController shieldController = shield.AddComponent<PlayerShieldController>();
+		shieldController.SuitRenderer = model.GetComponent<Renderer>();
+		shieldController.ShieldedMaterial = Material("shielded");
+		shieldController.UnshieldedMaterial = Material("unshielded");
+		shieldController.DeactivationEffect = Prefab("ShieldBreak", typeof(ParticleSystem), typeof(EffectCleanup));
+		shieldController.DeactivationEffect.GetComponent<EffectCleanup>().Pooled = true;
+
+		GameObject aim = Child(player, "Aim");
+		aim.AddComponent<MeshRenderer>().sharedMaterial = Material("aim");
+		aim.AddComponent<ParticleSystem>();
+		aim.AddComponent<PlayerAim>().SuitColors = new[] { Color.white, Color.white, Color.white, Color.white, Color.white };
+		Child(aim, "Arrow").AddComponent<MeshRenderer>().sharedMaterial = Material("arrow");
+
+		controller.PlayerModel = model;
+		controller.Trail = Child(player, "Trail");
+		controller.Shadow = Child(player, "Shadow");
+		controller.AimIndicator = aim.GetComponent<PlayerAim>();
+		controller.ShotEffect = Prefab("ShotEffect", typeof(ParticleSystem), typeof(EffectCleanup));
+		controller.StopEffect = Prefab("StopEffect", typeof(ParticleSystem), typeof(EffectCleanup));
+		controller.AllowEmergencyStops = true;
+		controller.IdleSounds = new[] { Clip("idle") };
+		controller.IdleSoundThresholds = new[] { 0.5f };
+		controller.VictorySounds = new[] { Clip("victory") };
+		controller.OutOfTimeSounds = new[] { Clip("out-of-time") };
+	}
+
+	/// <summary>The HUD with its tweened score and countdown, and the crystal and time spell effects.</summary>
+	private static void Hud()
+	{
+		GameObject view = View("Hud");
+		view.AddComponent<UIRoot>();
+		Tween(view, "Score", "ScoreTweened", null);
+		Tween(view, "TMinus", "TMinusTweened", "TMinusTweening");
+
+		GameObject crystalSpell = Child(view, "CrystalSpell");
+		CrystalSpellController crystals = crystalSpell.AddComponent<CrystalSpellController>();
+		crystals.CrystalTable = Child(view, "CrystalTable").AddComponent<UITable>();
+		for (int i = 0; i < 5; i++)
+		{
+			Child(crystals.CrystalTable.gameObject, "Slot" + i);
+		}
+		crystals.Effect = SpellEffect("CrystalSpellEffect", typeof(CrystalSpellEffect));
+
+		GameObject timeSpell = Child(view, "TimeSpell");
+		TimeSpellController time = timeSpell.AddComponent<TimeSpellController>();
+		time.TMinusTransform = Child(view, "TMinus").transform;
+		time.Effect = SpellEffect("TimeSpellEffect", typeof(TimeSpellEffect));
+
+		GameObject model = new GameObject("HudModel");
+		HudViewModel viewModel = model.AddComponent<HudViewModel>();
+		viewModel.Model = model.AddComponent<HudModel>();
+		viewModel.View = view.GetComponent<NguiRootContext>();
+	}
+
+	/// <summary>A spell effect prefab whose tweens call TweenFinished when they end.</summary>
+	private static GameObject SpellEffect(string name, Type effect)
+	{
+		GameObject prefab = Prefab(name, typeof(UIWidget), typeof(TweenPosition), typeof(TweenAlpha), typeof(TweenScale), effect);
+		TweenPosition position = prefab.GetComponent<TweenPosition>();
+		position.eventReceiver = prefab;
+		position.callWhenFinished = "TweenFinished";
+		return prefab;
+	}
+
+	private static GameObject View(string name)
+	{
+		GameObject view = new GameObject(name);
+		view.AddComponent<NguiRootContext>();
+		return view;
+	}
+
+	private static void Tween(GameObject view, string source, string dest, string flag)
+	{
+		NumericTweenBinding binding = Child(view, dest).AddComponent<NumericTweenBinding>();
+		binding.SourcePath = source;
+		binding.DestPath = dest;
+		binding.FlagPath = flag;
+		binding.Duration = 1;
+	}
+
+	private static GameObject Trigger(string name, Vector3 position)
+	{
+		GameObject trigger = new GameObject(name);
+		trigger.transform.position = position;
+		trigger.AddComponent<BoxCollider>().isTrigger = true;
+		return trigger;
+	}
+
+	private static void Pickup(GameObject pickup, Pickup.PickupType type, int value)
+	{
+		Pickup component = pickup.AddComponent<Pickup>();
+		component.Type = type;
+		component.Value = value;
+	}
+
+	private static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	/// <summary>An inactive template that PoolManager copies.</summary>
+	private static GameObject Prefab(string name, params Type[] components)
+	{
+		GameObject prefab = new GameObject(name, components);
+		prefab.SetActive(false);
+		return prefab;
+	}
+
+	private static AudioClip Clip(string name)
+	{
+		return new AudioClip { name = name };
+	}
+
+	private static Material Material(string name)
+	{
+		return new Material(Shader.Find("Diffuse")) { name = name };
+	}
+}
