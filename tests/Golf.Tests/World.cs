@@ -17,6 +17,22 @@ public abstract class World : IDisposable
 		Engine.Reset();
 		Application.persistentDataPath = DataFolder;
 		Application.platform = RuntimePlatform.Android;
+		Scenes.ServerUrl = "http://127.0.0.1:1/";
+		Scenes.Register();
+	}
+
+	/// <summary>
+	/// Loads a scene as the example host builds it and runs half a second of frames.
+	/// </summary>
+	protected static void Load(string scene)
+	{
+		Engine.LoadScene(scene);
+		Engine.Run(0.5f);
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object
+	{
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
 	/// <summary>
@@ -34,6 +50,7 @@ public abstract class World : IDisposable
 	{
 		Engine.Reset();
 		Application.persistentDataPath = DataFolder;
+		Scenes.Register();
 	}
 
 	public void Dispose()
