@@ -177,8 +177,13 @@ public static class FlurryAndroid
 		});
 	}
 
+	/// <summary>With Fill off the ad never renders and no event comes back.</summary>
 	public static void displayAd(string adSpace, FlurryAdPlacement adSize, long timeout)
 	{
+		if (!Fill)
+		{
+			return;
+		}
 		Console.WriteLine("[ad] Flurry interstitial shown: " + adSpace);
 		Engine.Post(() => Engine.Post(() =>
 		{

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,11 +18,67 @@ public abstract class World : IDisposable
 
 	protected World()
 	{
-		Engine.Reset();
-		Application.persistentDataPath = DataFolder;
 		Application.platform = RuntimePlatform.Android;
 		Scenes.ServerUrl = "http://127.0.0.1:1/";
+		Restart();
+	}
+
+	/// <summary>
+	/// Starts a new run of the game: every object goes, and saves are read again from the folder.
+	/// </summary>
+	protected void Restart()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = DataFolder;
 		Scenes.Register();
+		// Plugin events are static: handlers of an earlier test's objects are dropped.
+		foreach (FieldInfo field in typeof(Store).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static)))
+		{
+			if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+			{
+				field.SetValue(null, null);
+			}
+		}
+		AdMobAndroid.Fill = ChartBoostAndroid.Fill = FlurryAndroid.Fill = true;
+		Store.ClearForTest();
+	}
+
+	/// <summary>
+	/// Starts the backend stand-in on a free port with the given config document, or its own when
+	/// none is given, and points the scenes at it.
+	/// </summary>
+	protected BackendServer StartServer(string config)
+	{
+		string folder = Path.Combine(DataFolder, "server");
+		Directory.CreateDirectory(folder);
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.json"), Path.Combine(folder, "accounts.json"), true);
+		File.WriteAllText(Path.Combine(folder, "config.json"), config ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")));
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		BackendServer server = new BackendServer(port, folder, TimeSpan.FromMinutes(30));
+		server.Start();
+		servers.Add(server);
+		Scenes.ServerUrl = server.Url + "/";
+		return server;
+	}
+
+	private readonly System.Collections.Generic.List<BackendServer> servers = new System.Collections.Generic.List<BackendServer>();
+
+	/// <summary>
+	/// Runs frames until the condition holds, for at most the given seconds of real time, since
+	/// answers over HTTP take real time.
+	/// </summary>
+	protected static bool RunUntil(Func<bool> condition, float seconds)
+	{
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition() && clock.Elapsed.TotalSeconds < seconds)
+		{
+			Engine.Step(1f / 30);
+			System.Threading.Thread.Sleep(2);
+		}
+		return condition();
 	}
 
 	/// <summary>
@@ -43,18 +103,12 @@ public abstract class World : IDisposable
 		return new GameObject(name, components);
 	}
 
-	/// <summary>
-	/// Starts a new run of the game: every object goes, and saves are read again from the folder.
-	/// </summary>
-	protected void Restart()
-	{
-		Engine.Reset();
-		Application.persistentDataPath = DataFolder;
-		Scenes.Register();
-	}
-
 	public void Dispose()
 	{
+		foreach (BackendServer server in servers)
+		{
+			server.Stop();
+		}
 		Engine.Reset();
 		if (Directory.Exists(DataFolder))
 		{
