@@ -70,6 +70,7 @@ public class SmallWorldsModel : Singleton<SmallWorldsModel>, ISmallWorldsModel
 		swManager = Singleton<SmallWorldsManager>.Instance;
 
 		levelManager = Singleton<LevelManager>.Instance;
+		Singleton<SmallWorldsSession>.Instance.SessionExpired += OnSessionExpired;
 		levelManager.Unlock += OnUnlock;
 		levelManager.Loading += OnLoading;
 
