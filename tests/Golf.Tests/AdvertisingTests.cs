@@ -81,6 +81,7 @@ public class AdvertisingTests : World
 		levels.LoadLevel("level2");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Level2", 3));
 		Assert.True(RunUntil(() => Fetched(Find<AdvertisingManager>()), 10));
+		Engine.Run(0.5f);
 		GameManager game = Find<GameManager>();
 		game.StartGame();
 		game.Complete();

@@ -67,16 +67,19 @@ public abstract class World : IDisposable
 	private readonly System.Collections.Generic.List<BackendServer> servers = new System.Collections.Generic.List<BackendServer>();
 
 	/// <summary>
-	/// Runs frames until the condition holds, for at most the given seconds of real time, since
+	/// Runs frames in real time until the condition holds, for at most the given seconds, since
 	/// answers over HTTP take real time.
 	/// </summary>
 	protected static bool RunUntil(Func<bool> condition, float seconds)
 	{
 		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		double last = 0;
 		while (!condition() && clock.Elapsed.TotalSeconds < seconds)
 		{
-			Engine.Step(1f / 30);
 			System.Threading.Thread.Sleep(2);
+			double now = clock.Elapsed.TotalSeconds;
+			Engine.Step((float)(now - last));
+			last = now;
 		}
 		return condition();
 	}
