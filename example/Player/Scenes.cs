@@ -194,7 +194,7 @@ public static class Scenes
 		shield.AddComponent<ParticleSystem>();
 		shield.AddComponent<PlayerShieldColor>().Colors = new[] { Color.black, Color.white, Color.white, Color.white, Color.white };
 		PlayerShieldController shieldController = shield.AddComponent<PlayerShieldController>();
-		shieldController.SuitRenderer = model.GetComponent<Renderer>();
+		shieldController.SuitRenderer = Child(shield, "ShieldModel").AddComponent<MeshRenderer>();
 		shieldController.ShieldedMaterial = Material("shielded");
 		shieldController.UnshieldedMaterial = Material("unshielded");
 		shieldController.DeactivationEffect = Prefab("ShieldBreak", typeof(ParticleSystem), typeof(EffectCleanup));
