@@ -85,35 +85,48 @@ public class GateTests : World
 	}
 
 	[Fact]
-	public void SpikesHurtOnlyWhileClosedInPlayAndOncePerTwoSeconds()
+	public void SpikesAndTrapsHurtOnlyWhileClosedInPlayAndOncePerTwoSeconds()
 	{
 		Load("Level1");
 		GameObject stun = new GameObject("Stun");
 		stun.SetActive(false);
 		SpikePadEffect spikes = Gate<SpikePadEffect>("Spikes");
 		spikes.StunEffect = stun;
-		spikes.PlayOnAwake = false;
+		ZapGateEffect zap = Gate<ZapGateEffect>("Zap", typeof(LineRenderer));
+		zap.StunEffect = stun;
+		spikes.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		zap.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		Engine.Step(0.03f);
 		GameObject ball = GameObject.FindWithTag("Player");
+		Find<GameManager>().Game.Paused = true;
 
-		Engine.Touch(ball, spikes.gameObject);
+		foreach (TimedGateEffect gate in new TimedGateEffect[] { spikes, zap })
+		{
+			gate.SendMessage("Disarm");
+			Engine.Touch(ball, gate.gameObject);
+			gate.SendMessage("Fire");
+			Engine.Touch(ball, gate.gameObject);
+		}
 		Assert.Null(GameObject.Find("Stun(Clone)"));
 
+		Find<GameManager>().Game.Paused = false;
 		Find<GameManager>().StartGame();
-		spikes.OnTriggerStay(ball.collider);
-		GameObject first = GameObject.Find("Stun(Clone)");
-		Assert.NotNull(first);
-		first.name = "First";
-		spikes.OnTriggerStay(ball.collider);
-		Assert.Null(GameObject.Find("Stun(Clone)"));
+		foreach (TimedGateEffect gate in new TimedGateEffect[] { spikes, zap })
+		{
+			gate.SendMessage("Disarm");
+			Engine.Touch(ball, gate.gameObject);
+			Assert.Null(GameObject.Find("Stun(Clone)"));
+
+			gate.SendMessage("Fire");
+			Engine.Touch(ball, gate.gameObject);
+			GameObject.Find("Stun(Clone)").name = "Hurt";
+			Engine.Touch(ball, gate.gameObject);
+			Assert.Null(GameObject.Find("Stun(Clone)"));
+		}
 
 		Engine.Run(2.1f);
-		spikes.Disarm();
-		spikes.OnTriggerEnter(ball.collider);
-		Assert.Null(GameObject.Find("Stun(Clone)"));
-
-		spikes.Fire();
-		spikes.OnTriggerEnter(ball.collider);
+		zap.Fire();
+		Engine.Touch(ball, zap.gameObject);
 		Assert.NotNull(GameObject.Find("Stun(Clone)"));
 	}
 }

@@ -132,24 +132,21 @@ public class PlayerEffectTests : World
 			random.Sounds = new[] { clip };
 			PlayerSpeech speech = Make("Speech", typeof(PlayerSpeech)).GetComponent<PlayerSpeech>();
 			speech.Sounds = new[] { clip };
-			speech.MinDelay = speech.MaxDelay = 1;
+			speech.MinDelay = speech.MaxDelay = 0.5f;
 			gopher = Make("Gopher", typeof(Animator), typeof(AudioSource), typeof(GopherController)).GetComponent<GopherController>();
 			gopher.Sounds = new[] { clip };
 			gopher.SoundThresholds = new[] { 0f };
-			gopher.MinDelay = gopher.MaxDelay = 0.5f;
+			gopher.MinDelay = gopher.MaxDelay = 2;
 		});
 		Assert.Same(clip, random.audio.LastPlayed);
 
 		Engine.Run(0.6f);
-		Assert.Null(gopher.audio.LastPlayed);
+		Assert.Null(Player.audio.LastPlayed);
 		Assert.InRange(gopher.GetComponent<Animator>().GetFloat("RandomIdle"), 0, 1);
 
-		Engine.Run(0.5f);
-		Assert.Same(clip, Player.audio.LastPlayed);
-		Assert.False(PlayerSpeech.CanSpeak());
-
-		Engine.Run(3);
+		Engine.Run(1.6f);
 		Assert.Same(clip, gopher.audio.LastPlayed);
+		Assert.False(PlayerSpeech.CanSpeak());
 	}
 
 	[Fact]
@@ -166,11 +163,16 @@ public class PlayerEffectTests : World
 		rumble.GetComponent<EffectCleanup>().Pooled = true;
 		rumble.GetComponent<ParticleSystem>().startLifetime = 0.5f;
 		Make("Overlay", typeof(OverlayEffectController));
-		OrbitalCameraController camera = Find<OrbitalCameraController>();
-		camera.StartFollowing(null);
+		Transform camera = Find<OrbitalCameraController>().transform;
+		Find<OrbitalCameraController>().StartFollowing(Player.transform);
+		Engine.Run(3);
+		Vector3 settled = camera.position;
 
 		GameObject effect = PoolManager.Spawn(rumble);
 		Engine.Step(0.03f);
+		Engine.Step(0.03f);
+
+		Assert.NotEqual(settled, camera.position);
 
 		Assert.True(Find<OverlayEffectController>().Color.a > 0.9f);
 		effect.GetComponent<ParticleSystem>().Stop();
