@@ -11,7 +11,6 @@ public class UIWidget : MonoBehaviour
 
 public class UISprite : UIWidget
 {
-	public string spriteName;
 }
 
 /// <summary>Scales the UI to a fixed virtual height.</summary>
@@ -78,7 +77,6 @@ public class UIDraggableCamera : MonoBehaviour
 {
 	public Vector2 scale = new Vector2(1, 0);
 	public Vector2 currentMomentum = Vector2.zero;
-	public float momentumAmount = 35;
 	public bool IsPressed { get; private set; }
 	public bool SpringEnabled { get; private set; }
 
@@ -116,11 +114,6 @@ public abstract class UITweener : MonoBehaviour
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	public float duration = 1;
-
-	public float tweenFactor
-	{
-		get { return factor; }
-	}
 
 	public void Reset()
 	{

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public bool isKinematic;
-		public bool useGravity;
 
 		public Vector3 position
 		{
@@ -56,11 +55,6 @@ namespace UnityEngine
 		public void WakeUp()
 		{
 			sleeping = false;
-		}
-
-		public bool IsSleeping()
-		{
-			return sleeping;
 		}
 
 		internal void Integrate(float dt)
@@ -108,11 +102,6 @@ namespace UnityEngine
 		public virtual Bounds bounds
 		{
 			get { return new Bounds(transform.position, transform.lossyScale); }
-		}
-
-		public Rigidbody attachedRigidbody
-		{
-			get { return rigidbody; }
 		}
 	}
 
@@ -302,11 +291,6 @@ namespace UnityEngine
 			height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
 			return true;
 		}
-
-		public byte[] EncodeToPNG()
-		{
-			return BlankPng;
-		}
 	}
 
 	public class TextAsset : Object
@@ -334,7 +318,6 @@ namespace UnityEngine
 		public float pitch = 1;
 		public bool loop;
 		public bool mute;
-		public bool playOnAwake = true;
 		public AudioClip LastPlayed { get; private set; }
 
 		public bool isPlaying
@@ -377,9 +360,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
-		public float depth;
-		public Color backgroundColor = Color.black;
 
 		public static Camera main
 		{
@@ -436,7 +416,6 @@ namespace UnityEngine
 	/// <summary>Plays named clips by state only; animation events are called by the host or a test.</summary>
 	public class Animation : Behaviour
 	{
-		public bool playAutomatically = true;
 		public string Playing { get; private set; }
 
 		public bool isPlaying
@@ -479,8 +458,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public float GetFloat(string name) { return parameters.ContainsKey(name) ? (float)parameters[name] : 0f; }
-		public bool GetBool(string name) { return parameters.ContainsKey(name) && (bool)parameters[name]; }
-		public int GetInteger(string name) { return parameters.ContainsKey(name) ? (int)parameters[name] : 0; }
 	}
 
 	/// <summary>Keeps the emitter's settings and whether it plays; particles live startLifetime after a stop.</summary>

@@ -40,11 +40,6 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.Method == methodName);
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			return invokes.Exists(i => i.Method == methodName);
-		}
-
 		/// <summary>Runs the routine to its first yield at once; an inactive object starts none.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -59,14 +54,6 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.Stop();
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine coroutine in coroutines)
@@ -74,11 +61,6 @@ namespace UnityEngine
 				coroutine.Stop();
 			}
 			coroutines.Clear();
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

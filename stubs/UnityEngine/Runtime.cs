@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1;
-		public static float fixedDeltaTime { get { return Engine.FixedDeltaTime; } }
 
 		internal static void Reset()
 		{
@@ -231,7 +230,6 @@ namespace UnityEngine
 			return touches[index];
 		}
 
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 
@@ -252,13 +250,6 @@ namespace UnityEngine
 			mouseDown |= down && !mouseHeld;
 			mouseUp |= up && mouseHeld;
 			mouseHeld = (mouseHeld || down) && !up;
-		}
-
-		/// <summary>Driver: the touches of the next frame.</summary>
-		public static void SetTouches(params Touch[] frameTouches)
-		{
-			touches.Clear();
-			touches.AddRange(frameTouches);
 		}
 
 		/// <summary>Driver: a key goes down for the next frame ("escape", "f9").</summary>
@@ -365,22 +356,6 @@ namespace UnityEngine
 		public static string GetString(string key)
 		{
 			return GetString(key, string.Empty);
-		}
-
-		public static void SetInt(string key, int value)
-		{
-			SetString(key, value.ToString());
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			int value;
-			return int.TryParse(GetString(key, null), out value) ? value : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
 		}
 
 		public static void DeleteKey(string key)

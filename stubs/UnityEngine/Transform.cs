@@ -57,11 +57,6 @@ namespace UnityEngine
 			get { return _parent == null ? this : _parent.root; }
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
 		public Transform GetChild(int index)
 		{
 			return children[index];
@@ -168,11 +163,6 @@ namespace UnityEngine
 			return TransformDirection(new Vector3(x, y, z));
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
@@ -249,18 +239,6 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-			{
-				if (t == parent)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 	}
 }
