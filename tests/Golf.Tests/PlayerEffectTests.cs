@@ -125,6 +125,7 @@ public class PlayerEffectTests : World
 		AudioClip clip = new AudioClip();
 		RandomStartSound random = null;
 		GopherController gopher = null;
+		Player.IdleSoundProbability = 0;
 		PlayerSpeech.UpdateTimeout();
 		Engine.Build(() =>
 		{
