@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -64,7 +65,7 @@ public abstract class World : IDisposable
 		return server;
 	}
 
-	private readonly System.Collections.Generic.List<BackendServer> servers = new System.Collections.Generic.List<BackendServer>();
+	private readonly List<BackendServer> servers = new List<BackendServer>();
 
 	/// <summary>
 	/// Runs frames in real time until the condition holds, for at most the given seconds, since

@@ -33,7 +33,7 @@ namespace Valtatro.Golf.GUI.LevelComplete
         /// <summary>
         /// Width of one digit of the crystal total, which stays centred as it grows.
         /// </summary>
-        public float DigitWidth = 20f;
+        private const float DigitWidth = 20f;
 
         public Root(ILevelCompleteModel model)
         {
