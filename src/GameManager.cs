@@ -79,11 +79,13 @@ public class GameManager : Singleton<GameManager>
 	public void Pause()
 	{
 		Game.Paused = true;
+		Time.timeScale = 0;
 	}
 
 	public void Resume()
 	{
 		Game.Paused = false;
+		Time.timeScale = 1;
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ public class HingedGateEffect : TimedGateEffect
         var forwardRotation = OpensForward() ? GateRotation : -GateRotation;
         closedRotation = new Vector3(0.0f, 0.0f, 0.0f);
         openRotation = new Vector3(0.0f, forwardRotation, 0.0f);
+        gateTarget = IsOpen() ? openRotation : closedRotation;
 
         if (IsOpen())
         {
@@ -36,9 +37,7 @@ public class HingedGateEffect : TimedGateEffect
             gateTransform.localRotation = Quaternion.Euler(openRotation);
         }
 
-        // Euler angles read back from a quaternion lie in 0–360, so a -90 open angle reads as 270.
-        // Damping toward 0 then swings the long way.
-        gateCurrent = gateTransform.localRotation.eulerAngles;
+        gateCurrent = gateTarget;
     }
 
     public void Update()

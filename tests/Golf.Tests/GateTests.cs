@@ -26,14 +26,20 @@ public class GateTests : World
 		PopupGateEffect popup = Gate<PopupGateEffect>("Popup");
 		HingedGateEffect hinged = Gate<HingedGateEffect>("Hinged");
 		PistonCrusherEffect piston = Gate<PistonCrusherEffect>("Piston", typeof(Animation));
+		HingedGateEffect open = Gate<HingedGateEffect>("OpenHinged");
+		open.Direction = HingedGateEffect.GateDirection.Back;
+		open.State = TimedGateEffect.GateState.Open;
+		open.PlayOnAwake = false;
 		Engine.Step(0.03f);
 		Vector3 closed = popup.Gate.transform.position;
+		Assert.Equal(270f, open.Gate.transform.localEulerAngles.y, 0);
 
 		Engine.Run(2);
 
 		Assert.True(popup.IsOpen());
 		Assert.True(Vector3.Distance(closed + Vector3.down, popup.Gate.transform.position) < 0.05f);
 		Assert.Equal(90f, hinged.Gate.transform.localEulerAngles.y, 0);
+		Assert.Equal(270f, open.Gate.transform.localEulerAngles.y, 0);
 		Assert.True(piston.Gate.animation.IsPlaying("Open"));
 		Assert.Equal(3, activations);
 

@@ -31,10 +31,26 @@ public class LevelTests : World
 		Assert.True(Game.Game.Started);
 		Assert.True(Ball.rigidbody.velocity.magnitude > 1);
 
+		Find<HudViewModel>().context.Pause();
+		Vector3 velocity = Ball.rigidbody.velocity;
+		Vector3 paused = Ball.transform.position;
+		Engine.Run(2);
+
+		Assert.Equal(paused, Ball.transform.position);
+		Find<PausedViewModel>().context.Resume();
+		Engine.Step(1f / 30);
+		Assert.True(Ball.rigidbody.velocity.magnitude > 0.9f * velocity.magnitude);
+
 		Engine.Run(5);
 
 		Assert.Equal(Vector3.zero, Ball.rigidbody.velocity);
 		Assert.True(Vector3.Distance(start, Ball.transform.position) > 0.5f);
+
+		Find<HudViewModel>().context.Pause();
+		Find<PausedViewModel>().context.Retry();
+		Engine.Run(0.5f);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(Game.Game.Paused);
 		Assert.Empty(Engine.Exceptions);
 	}
 

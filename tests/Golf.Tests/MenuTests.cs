@@ -64,6 +64,7 @@ public class MenuTests : World
 		Assert.False(dunes.Locked);
 		Assert.True(Menu.GalaxyMenu.Unlocked.Visible);
 		Assert.Equal(0, Menu.Crystals);
+		Assert.False(Menu.SuitMenu.Suits.GetItem(1).Locked);
 
 		Menu.GalaxyMenu.Unlocked.Next();
 		Engine.Run(1.5f);

@@ -107,6 +107,7 @@ namespace Valtatro.Golf.GUI.Menu
             }
             galaxy.Locked = false;
             UpdateGalaxiesCanUnlock();
+            root.SuitMenu.UpdateSuits();
             Unlocked.Name = galaxy.Name;
             Unlocked.Visible = true;
         }
