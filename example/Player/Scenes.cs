@@ -197,7 +197,7 @@ public static class Scenes
 		shieldController.SuitRenderer = Child(shield, "ShieldModel").AddComponent<MeshRenderer>();
 		shieldController.ShieldedMaterial = Material("shielded");
 		shieldController.UnshieldedMaterial = Material("unshielded");
-		shieldController.DeactivationEffect = Prefab("ShieldBreak", typeof(ParticleSystem), typeof(EffectCleanup));
+		shieldController.DeactivationEffect = Effect("ShieldBreak");
 		shieldController.DeactivationEffect.GetComponent<EffectCleanup>().Pooled = true;
 
 		GameObject aim = Child(player, "Aim");
@@ -210,8 +210,8 @@ public static class Scenes
 		controller.Trail = Child(player, "Trail");
 		controller.Shadow = Child(player, "Shadow");
 		controller.AimIndicator = aim.GetComponent<PlayerAim>();
-		controller.ShotEffect = Prefab("ShotEffect", typeof(ParticleSystem), typeof(EffectCleanup));
-		controller.StopEffect = Prefab("StopEffect", typeof(ParticleSystem), typeof(EffectCleanup));
+		controller.ShotEffect = Effect("ShotEffect");
+		controller.StopEffect = Effect("StopEffect");
 		controller.AllowEmergencyStops = true;
 		controller.IdleSounds = new[] { Clip("idle") };
 		controller.IdleSoundThresholds = new[] { 0.5f };
@@ -300,6 +300,16 @@ public static class Scenes
 	{
 		GameObject prefab = new GameObject(name, components);
 		prefab.SetActive(false);
+		return prefab;
+	}
+
+	/// <summary>A particle burst that does not loop, which EffectCleanup removes once it is over.</summary>
+	private static GameObject Effect(string name)
+	{
+		GameObject prefab = Prefab(name, typeof(ParticleSystem), typeof(EffectCleanup));
+		prefab.particleSystem.loop = false;
+		prefab.particleSystem.duration = 0.5f;
+		prefab.particleSystem.startLifetime = 1;
 		return prefab;
 	}
 

@@ -464,8 +464,11 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		private bool playing = true;
+		private float playedAt = Time.time;
 		private float stoppedAt = float.NegativeInfinity;
 
+		public float duration = 5;
+		public bool loop = true;
 		public Color startColor = Color.white;
 		public float startSpeed = 5;
 		public float startLifetime = 5;
@@ -473,28 +476,31 @@ namespace UnityEngine
 		public float emissionRate = 10;
 		public bool enableEmission = true;
 
+		/// <summary>A system that does not loop stops once duration has passed since it started playing.</summary>
 		public bool isPlaying
 		{
-			get { return playing; }
+			get { return playing && (loop || Time.time < playedAt + duration); }
 		}
 
 		public void Play()
 		{
 			playing = true;
+			playedAt = Time.time;
 		}
 
 		public void Stop()
 		{
-			if (playing)
+			if (isPlaying)
 			{
 				playing = false;
 				stoppedAt = Time.time;
 			}
 		}
 
+		/// <summary>Its particles live out startLifetime after it stops.</summary>
 		public bool IsAlive()
 		{
-			return playing || Time.time < stoppedAt + startLifetime;
+			return isPlaying || Time.time < (playing ? playedAt + duration : stoppedAt) + startLifetime;
 		}
 	}
 }

@@ -262,6 +262,7 @@ namespace UnityEngine
 			fixedTime = 0;
 			Time.Reset();
 			Input.Reset();
+			AudioListener.volume = 1;
 			PlayerPrefs.Reload();
 			Application.loadedLevelName = string.Empty;
 		}
@@ -585,8 +586,12 @@ namespace UnityEngine
 
 	public sealed class AsyncOperation : YieldInstruction
 	{
+		/// <summary>Real seconds an async load takes, as a level does on a device.</summary>
+		public const float LoadSeconds = 2;
+
 		internal readonly string sceneName;
 		private readonly bool async;
+		private readonly float started = Time.realtimeSinceStartup;
 
 		internal AsyncOperation(string sceneName, bool async)
 		{
@@ -598,10 +603,10 @@ namespace UnityEngine
 		public float progress { get; private set; }
 		public bool allowSceneActivation = true;
 
-		/// <summary>Progress rises a quarter a frame; true once the scene may be loaded.</summary>
+		/// <summary>Progress rises with real time to 0.9 in LoadSeconds; true once the scene may be loaded.</summary>
 		internal bool Advance()
 		{
-			progress = async ? Math.Min(0.9f, progress + 0.225f) : 0.9f;
+			progress = async ? Math.Min(0.9f, 0.9f * (Time.realtimeSinceStartup - started) / LoadSeconds) : 0.9f;
 			return progress >= 0.9f && allowSceneActivation;
 		}
 	}

@@ -197,6 +197,11 @@ namespace UnityEngine
 
 		internal void OnActiveChanged(bool nowActive)
 		{
+			// A particle system plays again from its start when its object is activated.
+			if (nowActive && particleSystem != null)
+			{
+				particleSystem.Play();
+			}
 			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
 			{
 				if (nowActive)

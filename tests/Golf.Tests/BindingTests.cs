@@ -189,7 +189,7 @@ public class BindingTests : World
 			NguiListItemTemplate template = list.GetComponent<NguiListItemTemplate>();
 			template.DraggableCamera = camera;
 			template.Template = new GameObject("Item", typeof(BoxCollider), typeof(DraggableCameraSelectionBinding), typeof(DraggableCameraScaleBinding));
-			template.Template.GetComponent<DraggableCameraSelectionBinding>().Path = "Items";
+			template.Template.GetComponent<DraggableCameraSelectionBinding>().Path = ".Items";
 			template.Template.GetComponent<DraggableCameraScaleBinding>().MaxScale = Vector3.one * 2;
 			template.Template.SetActive(false);
 		});
@@ -212,6 +212,7 @@ public class BindingTests : World
 		Assert.Equal(6f, camera.transform.position.x, 1);
 		Assert.Equal(2f, items[2].localScale.x, 1);
 		Assert.Equal(1f, items[0].localScale.x, 1);
+		Assert.Empty(Engine.Exceptions);
 
 		camera.transform.position = new Vector3(3, 0, -10);
 		Engine.Run(0.1f);

@@ -50,7 +50,7 @@ public class LevelCompleteTests : World
 		Complete();
 
 		Screen.Retry();
-		Engine.Run(1);
+		Engine.Run(2.5f);
 
 		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.False(Find<GameManager>().Game.Complete);
@@ -62,7 +62,7 @@ public class LevelCompleteTests : World
 		Complete();
 
 		Screen.Menu();
-		Engine.Run(1);
+		Engine.Run(2.5f);
 
 		Valtatro.Golf.GUI.Menu.Root menu = Find<MenuViewModel>().context;
 		Assert.Equal(menu.LevelMenu, menu.SelectedMenu);
@@ -74,7 +74,7 @@ public class LevelCompleteTests : World
 		Complete();
 
 		Screen.LoadNextLevel();
-		Engine.Run(1);
+		Engine.Run(2.5f);
 
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.False(Find<PlaySession>().NextLevel);

@@ -45,6 +45,7 @@ public class LevelTests : World
 
 		Assert.Equal(Vector3.zero, Ball.rigidbody.velocity);
 		Assert.True(Vector3.Distance(start, Ball.transform.position) > 0.5f);
+		Assert.Null(GameObject.Find("ShotEffect(Clone)"));
 
 		Find<HudViewModel>().context.Pause();
 		Find<PausedViewModel>().context.Retry();
@@ -71,7 +72,7 @@ public class LevelTests : World
 		Assert.False(Find<HudViewModel>().context.Visible);
 
 		GameManager failed = Game;
-		Engine.Run(3.5f);
+		Engine.Run(5.5f);
 
 		Assert.True(failed == null);
 		Assert.False(Game.Game.Failed);

@@ -89,6 +89,12 @@ public class MenuTests : World
 		Assert.Equal(Menu.LoadingMenu, Menu.SelectedMenu);
 
 		Engine.Run(1);
+		Assert.True(Menu.LoadingMenu.Visible);
+		Vector2 bar = Menu.LoadingBarScale;
+		Engine.Run(0.5f);
+		Assert.NotEqual(bar, Menu.LoadingBarScale);
+
+		Engine.Run(1);
 
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Equal("level2", Find<LevelManager>().CurrentLevel.Level.Id);
@@ -102,7 +108,7 @@ public class MenuTests : World
 		Load("Level1");
 
 		Find<HudViewModel>().context.SuitMenu();
-		Engine.Run(1);
+		Engine.Run(2.5f);
 
 		Assert.Equal("StartMenu", Application.loadedLevelName);
 		Assert.Equal(Menu.SuitMenu, Menu.SelectedMenu);
@@ -110,7 +116,7 @@ public class MenuTests : World
 
 		Menu.SuitMenu.Suits.SelectItem(2);
 		Menu.SuitMenu.Wear();
-		Engine.Run(3);
+		Engine.Run(5);
 
 		Assert.Equal("water", Find<LevelManager>().CurrentSuit.Suit.Id);
 		Assert.Equal("Level1", Application.loadedLevelName);
@@ -176,7 +182,7 @@ public class MenuTests : World
 		Engine.Step(0.03f);
 		Assert.Equal(Menu.LevelMenu, Menu.SelectedMenu);
 
-		Engine.Run(1.5f);
+		Engine.Run(4);
 
 		Assert.Equal("Level1", Application.loadedLevelName);
 	}

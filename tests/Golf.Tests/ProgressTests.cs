@@ -58,7 +58,7 @@ public class ProgressTests : World
 		Load("Level2");
 
 		Find<LevelCompleteModel>().LoadNextLevel();
-		Engine.Run(2);
+		Engine.Run(3);
 
 		Assert.Equal("StartMenu", Application.loadedLevelName);
 		Valtatro.Golf.GUI.Menu.Root menu = Find<MenuViewModel>().context;

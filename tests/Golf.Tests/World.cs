@@ -86,12 +86,13 @@ public abstract class World : IDisposable
 	}
 
 	/// <summary>
-	/// Loads a scene as the example host builds it and runs half a second of frames.
+	/// Loads a scene as the example host builds it and runs half a second of frames, after the
+	/// start menu's load when it is the preloader.
 	/// </summary>
 	protected static void Load(string scene)
 	{
 		Engine.LoadScene(scene);
-		Engine.Run(0.5f);
+		Engine.Run(scene == "Preloader" ? AsyncOperation.LoadSeconds + 0.5f : 0.5f);
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object
