@@ -48,6 +48,12 @@ public static class Scenes
 		menuViewModel.NavGalaxySound = Clip("nav-galaxy");
 		menuViewModel.NavBackSound = Clip("nav-back");
 		menuViewModel.LevelPlaySound = Clip("level-play");
+		foreach (string flag in new[] { "NextLevelStart", "NextGalaxyStart", "NextGalaxyEnd", "NextLevelEnd" })
+		{
+			Animated(menuView, flag, flag, flag + "Complete");
+		}
+		List(menuView, "GalaxyMenu.Galaxies", 0);
+		List(menuView, "LevelMenu.Levels", 1);
 
 		GameObject accountView = View("Account");
 		GameObject account = new GameObject("AccountModel");
@@ -114,6 +120,21 @@ public static class Scenes
 		GameObject completeView = View("LevelComplete");
 		Tween(completeView, "TMinus", "TMinusTweened", null);
 		Tween(completeView, "TotalCrystals", "TotalCrystalsTweened", null);
+		GameObject crystalList = Child(completeView, "CrystalList");
+		crystalList.AddComponent<NguiListItemTemplate>().Template = Prefab("Slot");
+		crystalList.AddComponent<NguiItemsSourceBinding>().Path = "CrystalList";
+		GameObject crystal = Animated(crystalList.GetComponent<NguiListItemTemplate>().Template, "Crystal", ".Visible", "CrystalDisplayed");
+		crystal.animation.clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "PlaySound" });
+		crystal.animation.clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "PlayFirework" });
+		CrystalAnimationEventHandler crystalEvents = crystal.AddComponent<CrystalAnimationEventHandler>();
+		crystalEvents.Path = "SkipToEnd";
+		crystalEvents.Sound = Clip("crystal");
+		crystalEvents.Pitches = new[] { 1f, 1.1f, 1.2f, 1.3f, 1.4f };
+		crystalEvents.Firework = Child(crystal, "Firework").AddComponent<ParticleSystem>();
+		crystalEvents.Firework.loop = false;
+		crystalEvents.Firework.duration = 0.5f;
+		crystalEvents.Firework.playOnAwake = false;
+		crystalEvents.Firework.Stop();
 		GameObject complete = new GameObject("LevelCompleteModel");
 		LevelCompleteViewModel completeViewModel = complete.AddComponent<LevelCompleteViewModel>();
 		completeViewModel.Model = complete.AddComponent<LevelCompleteModel>();
@@ -255,6 +276,36 @@ public static class Scenes
 		position.eventReceiver = prefab;
 		position.callWhenFinished = "TweenFinished";
 		return prefab;
+	}
+
+	/// <summary>A child whose one-second clip plays while the value at flag is true and ends by running the command.</summary>
+	private static GameObject Animated(GameObject parent, string name, string flag, string command)
+	{
+		GameObject animated = Child(parent, name);
+		Animation animation = animated.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = name, length = 1 };
+		animation.clip.AddEvent(new AnimationEvent { time = 1, functionName = "AnimationComplete" });
+		AnimationEnabledBinding enabled = animated.AddComponent<AnimationEnabledBinding>();
+		enabled.Path = flag;
+		enabled.animation = animation;
+		animated.AddComponent<AnimationCompleteEventBinding>().Path = command;
+		return animated;
+	}
+
+	/// <summary>The items of the collection at path in a row, with a camera that centres the selected one.</summary>
+	private static void List(GameObject view, string path, int group)
+	{
+		GameObject camera = Child(view, path + " Camera");
+		camera.AddComponent<Camera>().orthographic = true;
+		camera.transform.position = new Vector3(0, 0, -10);
+		GameObject list = Child(view, path);
+		list.AddComponent<UITable>().padding = new Vector2(0.25f, 0);
+		NguiListItemTemplate template = list.AddComponent<NguiListItemTemplate>();
+		template.DraggableCamera = camera.AddComponent<UIDraggableCamera>();
+		template.Template = Prefab(path + " Item", typeof(BoxCollider), typeof(DraggableCameraSelectionBinding));
+		template.Template.GetComponent<DraggableCameraSelectionBinding>().Path = "." + path;
+		template.Template.GetComponent<DraggableCameraSelectionBinding>().GroupId = group;
+		list.AddComponent<NguiItemsSourceBinding>().Path = path;
 	}
 
 	private static GameObject View(string name)

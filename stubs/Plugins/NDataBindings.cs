@@ -331,6 +331,7 @@ public class NguiItemsSourceBinding : NguiBinding
 	{
 		foreach (GameObject item in itemObjects)
 		{
+			item.SetActive(false);
 			Destroy(item);
 		}
 		itemObjects.Clear();
@@ -347,6 +348,11 @@ public class NguiItemsSourceBinding : NguiBinding
 			NguiItemDataContext itemContext = item.GetComponent<NguiItemDataContext>() ?? item.AddComponent<NguiItemDataContext>();
 			itemContext.SetItem(collection, i);
 			itemObjects.Add(item);
+		}
+		UITable table = GetComponent<UITable>();
+		if (table != null)
+		{
+			table.Reposition();
 		}
 	}
 

@@ -38,12 +38,26 @@ public class UICamera : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
+	public Vector2 padding = Vector2.zero;
+
 	/// <summary>The active child transforms, in name order.</summary>
 	public List<Transform> children
 	{
 		get
 		{
 			return transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).OrderBy(t => t.name).ToList();
+		}
+	}
+
+	/// <summary>Lays the children out left to right in one row, each as wide as its collider with padding on both sides.</summary>
+	public void Reposition()
+	{
+		float x = 0;
+		foreach (Transform child in children)
+		{
+			float width = child.collider != null ? child.collider.bounds.size.x : 0;
+			child.localPosition = new Vector3(x + padding.x + width / 2, 0, 0);
+			x += width + padding.x * 2;
 		}
 	}
 }

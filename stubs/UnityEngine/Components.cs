@@ -1,6 +1,6 @@
 // Stand-ins for the engine's built-in components and assets. Physics is kept plain (velocity and
-// drag, no gravity, no collision detection); audio, rendering, particles and animation keep state
-// only, since nothing is heard or drawn here.
+// drag, no gravity, no collision detection); animation plays clips by time and events only; audio,
+// rendering and particles keep state only, since nothing is heard or drawn here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -413,9 +413,18 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays named clips by state only; animation events are called by the host or a test.</summary>
+	/// <summary>
+	/// Plays its clip on game time, calling each event's function on its object (as SendMessage
+	/// does) as the clip passes the event's time, and stops at the clip's end. A name it has no clip
+	/// for plays as a state with no end.
+	/// </summary>
 	public class Animation : Behaviour
 	{
+		private AnimationClip playingClip;
+		private float time;
+
+		public AnimationClip clip;
+
 		public string Playing { get; private set; }
 
 		public bool isPlaying
@@ -425,28 +434,76 @@ namespace UnityEngine
 
 		public bool Play(string animation)
 		{
+			if (Playing != animation)
+			{
+				time = 0;
+			}
 			Playing = animation;
+			playingClip = clip != null && clip.name == animation ? clip : null;
 			return true;
 		}
 
 		public bool Play()
 		{
-			return Play("default");
+			return Play(clip != null ? clip.name : "default");
 		}
 
 		public void Stop()
 		{
 			Playing = null;
+			time = 0;
 		}
 
 		public void Rewind()
 		{
+			time = 0;
 		}
 
 		public bool IsPlaying(string name)
 		{
 			return Playing == name;
 		}
+
+		internal void Sample(float deltaTime)
+		{
+			AnimationClip sampled = playingClip;
+			if (!enabled || sampled == null || Playing != sampled.name)
+			{
+				return;
+			}
+			float from = time;
+			time += deltaTime;
+			bool ended = time >= sampled.length;
+			foreach (AnimationEvent evt in sampled.events.OrderBy(e => e.time))
+			{
+				if (evt.time >= from && (evt.time < time || ended) && Playing == sampled.name)
+				{
+					gameObject.SendMessage(evt.functionName, null);
+				}
+			}
+			if (ended && Playing == sampled.name)
+			{
+				Stop();
+			}
+		}
+	}
+
+	public class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
+		public float length;
+
+		public void AddEvent(AnimationEvent evt)
+		{
+			events.Add(evt);
+		}
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
 	}
 
 	/// <summary>Keeps the parameters an animation controller would read.</summary>
@@ -469,6 +526,7 @@ namespace UnityEngine
 
 		public float duration = 5;
 		public bool loop = true;
+		public bool playOnAwake = true;
 		public Color startColor = Color.white;
 		public float startSpeed = 5;
 		public float startLifetime = 5;

@@ -89,7 +89,7 @@ namespace UnityEngine
 			posted.Add(action);
 		}
 
-		/// <summary>One frame: Start, fixed steps with physics, Update, Invoke, coroutines, LateUpdate, then destroys and loads.</summary>
+		/// <summary>One frame: Start, fixed steps with physics, Update, Invoke, coroutines, animations, LateUpdate, then destroys and loads.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.frameCount++;
@@ -166,6 +166,11 @@ namespace UnityEngine
 					Guard(coroutine.Step);
 				}
 				behaviour.coroutines.RemoveAll(c => c.done);
+			}
+
+			foreach (Animation animation in AllObjects(typeof(Animation), false).Cast<Animation>())
+			{
+				animation.Sample(scaled);
 			}
 
 			foreach (MonoBehaviour behaviour in Live().Where(b => b.started))

@@ -197,8 +197,8 @@ namespace UnityEngine
 
 		internal void OnActiveChanged(bool nowActive)
 		{
-			// A particle system plays again from its start when its object is activated.
-			if (nowActive && particleSystem != null)
+			// A particle system that plays on awake plays again from its start when its object is activated.
+			if (nowActive && particleSystem != null && particleSystem.playOnAwake)
 			{
 				particleSystem.Play();
 			}

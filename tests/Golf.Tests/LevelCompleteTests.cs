@@ -17,7 +17,7 @@ public class LevelCompleteTests : World
 		game.LocalPlayer.PickupCrystal();
 		game.LocalPlayer.PickupCrystal();
 		game.Complete();
-		Engine.Run(6);
+		Engine.Run(5.5f);
 	}
 
 	[Fact]
@@ -36,12 +36,11 @@ public class LevelCompleteTests : World
 		Assert.Equal(1, Screen.TotalCrystals);
 		Assert.Equal(1, Screen.CrystalList.GetItem(0).State);
 
-		for (int i = 0; i < 5; i++)
-		{
-			Screen.CrystalList.GetItem(i).CrystalDisplayed();
-		}
+		Engine.Run(1);
 
 		Assert.Equal(2, Screen.TotalCrystals);
+		Assert.Equal("crystal", GameObject.Find("NGUI Sound").audio.LastPlayed.name);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

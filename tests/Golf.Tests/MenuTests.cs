@@ -71,6 +71,21 @@ public class MenuTests : World
 
 		Assert.Equal(Menu.LevelMenu, Menu.SelectedMenu);
 		Assert.Equal("Sand Trap", Menu.LevelMenu.Levels.GetItem(0).Name);
+
+		Find<SettingsManager>().Settings.AdsEnabled = false;
+		Find<LevelManager>().SelectLevel("level2");
+		Load("Level2");
+		Find<LevelCompleteModel>().LoadNextLevel();
+		Engine.Run(8);
+
+		Assert.False(Menu.NextLevelAnimationActive);
+		Assert.Equal("dunes", Menu.GalaxyMenu.Galaxies.SelectedItem.Id);
+		Assert.Equal("level3", Find<LevelManager>().CurrentLevel.Level.Id);
+
+		Menu.GalaxyMenu.Play();
+		Engine.Run(1.5f);
+
+		Assert.Equal("Sand Trap", Menu.LevelMenu.Levels.SelectedItem.Name);
 	}
 
 	[Fact]

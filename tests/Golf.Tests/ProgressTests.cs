@@ -50,7 +50,7 @@ public class ProgressTests : World
 	}
 
 	[Fact]
-	public void TheNextLevelInAnotherGalaxyOpensTheLevelMenu()
+	public void TheNextLevelInAnotherGalaxyIsShownInTheGalaxyMenu()
 	{
 		Load("Preloader");
 		Find<SettingsManager>().Settings.AdsEnabled = false;
@@ -65,6 +65,13 @@ public class ProgressTests : World
 		Assert.Equal(menu.LevelMenu, menu.SelectedMenu);
 		Assert.True(menu.NextLevelAnimationActive);
 		Assert.True(Levels.IsLastLevel() == false);
+
+		Engine.Run(5);
+
+		Assert.False(menu.NextLevelAnimationActive);
+		Assert.Equal(menu.GalaxyMenu, menu.SelectedMenu);
+		Assert.Equal("dunes", menu.GalaxyMenu.Galaxies.SelectedItem.Id);
+		Assert.Equal("level2", Levels.CurrentLevel.Level.Id);
 	}
 
 	[Fact]
