@@ -121,9 +121,10 @@ public static class Scenes
 		Tween(completeView, "TMinus", "TMinusTweened", null);
 		Tween(completeView, "TotalCrystals", "TotalCrystalsTweened", null);
 		GameObject crystalList = Child(completeView, "CrystalList");
-		crystalList.AddComponent<NguiListItemTemplate>().Template = Prefab("Slot");
+		GameObject slot = Prefab("Slot");
+		crystalList.AddComponent<NguiListItemTemplate>().Template = slot;
 		crystalList.AddComponent<NguiItemsSourceBinding>().Path = "CrystalList";
-		GameObject crystal = Animated(crystalList.GetComponent<NguiListItemTemplate>().Template, "Crystal", ".Visible", "CrystalDisplayed");
+		GameObject crystal = Animated(slot, "Crystal", ".Visible", "CrystalDisplayed");
 		crystal.animation.clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "PlaySound" });
 		crystal.animation.clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "PlayFirework" });
 		CrystalAnimationEventHandler crystalEvents = crystal.AddComponent<CrystalAnimationEventHandler>();
