@@ -10,7 +10,10 @@ public class PlayerEffectTests : World
 		Load("Preloader");
 		Find<LevelManager>().UnlockEverything();
 		Find<LevelManager>().WearSuit(suit);
-		Load("Level1");
+		// The ball's idle sounds stay out of the tests that listen to its audio source.
+		Engine.LoadScene("Level1");
+		Player.IdleSoundProbability = 0;
+		Engine.Run(0.5f);
 	}
 
 	[Fact]
@@ -125,7 +128,6 @@ public class PlayerEffectTests : World
 		AudioClip clip = new AudioClip();
 		RandomStartSound random = null;
 		GopherController gopher = null;
-		Player.IdleSoundProbability = 0;
 		PlayerSpeech.UpdateTimeout();
 		Engine.Build(() =>
 		{
