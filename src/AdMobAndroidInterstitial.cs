@@ -100,7 +100,11 @@ public class AdMobAndroidInterstitial : Interstitial<AdMobAndroidInterstitial>
     {
         Debug.Log("interstitialDismissingScreenEvent");
 
-        DispatchComplete(true);
+        // A tap has already completed the show when the ad left the application.
+        if (showing)
+        {
+            DispatchComplete(false);
+        }
     }
 
     private void interstitialFailedToReceiveAdEvent(string error)
@@ -123,7 +127,10 @@ public class AdMobAndroidInterstitial : Interstitial<AdMobAndroidInterstitial>
     private void interstitialLeavingApplicationEvent()
     {
         Debug.Log("interstitialLeavingApplicationEvent");
-        DispatchComplete(true);
+        if (showing)
+        {
+            DispatchComplete(true);
+        }
     }
 
     private void interstitialPresentingScreenEvent()
@@ -150,7 +157,7 @@ public class AdMobAndroidInterstitial : Interstitial<AdMobAndroidInterstitial>
     }
 
     /// <summary>
-    /// Leaving the app counts as a tap, and a dismissal also passes true.
+    /// Leaving the app counts as a tap; a dismissal alone does not.
     /// </summary>
     void DispatchComplete(bool tapped)
     {

@@ -32,11 +32,9 @@ public class AdvertisingConfig : JsonSerializable
         if (data.ContainsKey("ChartBoostWeighting")) ChartBoostWeighting = (int)data["ChartBoostWeighting"];
         if (data.ContainsKey("AdMobWeighting")) AdMobWeighting = (int)data["AdMobWeighting"];
 
-        // The value is cast to int, so a fractional JSON value here or in
-        // TryAnotherProviderTimeframe will not come through as a fraction.
-        if (data.ContainsKey("InterstitialMinInterval")) InterstitialMinInterval = (int)data["InterstitialMinInterval"];
+        if (data.ContainsKey("InterstitialMinInterval")) InterstitialMinInterval = data["InterstitialMinInterval"].IsDouble ? (float)(double)data["InterstitialMinInterval"] : (int)data["InterstitialMinInterval"];
 
-        if (data.ContainsKey("TryAnotherProviderTimeframe")) TryAnotherProviderTimeframe = (int)data["TryAnotherProviderTimeframe"];
+        if (data.ContainsKey("TryAnotherProviderTimeframe")) TryAnotherProviderTimeframe = data["TryAnotherProviderTimeframe"].IsDouble ? (float)(double)data["TryAnotherProviderTimeframe"] : (int)data["TryAnotherProviderTimeframe"];
 
         if (data.ContainsKey("InterstitialMinAdLevelIndex")) InterstitialMinAdLevelIndex = (int)data["InterstitialMinAdLevelIndex"];
         if (data.ContainsKey("InterstitialLevelsPerAd")) InterstitialLevelsPerAd = (int)data["InterstitialLevelsPerAd"];

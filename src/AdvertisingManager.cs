@@ -378,11 +378,13 @@ public class AdvertisingManager : Singleton<AdvertisingManager>
         float timeInSeconds = Time.realtimeSinceStartup - InterstitialFetchStartTime;
 
         // Results from any provider but the current one are dropped, such as late callbacks from
-        // providers already tried.
-        if (provider != interstitialPriorities.Current.Provider)
+        // providers already tried, also once the list has run out.
+        InterstitialPriority priority = interstitialPriorities.Current;
+        if (priority == null || provider != priority.Provider)
         {
+            String title = priority != null ? priority.Provider.ToString() : "none";
             Debug.Log("AdvertisingManager: Fetch completed but provider is " +
-                provider.ToString() + ", not " + interstitialPriorities.Current.Provider +
+                provider.ToString() + ", not " + title +
                 " (which is the current priority) - ignoring.");
             return;
         }

@@ -39,7 +39,7 @@ public class FireworksController : MonoBehaviour
 	private void LaunchFireworks()
 	{
 		// spawn some fun
-		int numFireworks = UnityEngine.Random.Range(MinSpawn, MaxSpawn);
+		int numFireworks = UnityEngine.Random.Range(MinSpawn, MaxSpawn + 1);
 		for (int i = 0; i < numFireworks; i++)
 		{
 			PoolManager.Spawn(FireworksEffect);

@@ -94,7 +94,7 @@ public class FlurryAndroidInterstitial : Interstitial<FlurryAndroidInterstitial>
         }
         if (showing)
         {
-            DispatchComplete(true);
+            DispatchComplete(false);
         }
     }
 

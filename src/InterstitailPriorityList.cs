@@ -61,14 +61,13 @@ public class InterstitailPriorityList
         {
             totalWeight += p.Weighting;
         }
-        // Pick a random number from 0 to total weight.
-        int roll = (int)(UnityEngine.Random.value * totalWeight);
+        // Pick a random number from 0 to below total weight.
+        int roll = UnityEngine.Random.Range(0, totalWeight);
         // Find which provider wins...
         foreach (InterstitialPriority p in list)
         {
-            // Uses <=, so a roll equal to a weight picks that entry. For weights 2 and 3, rolls 0
-            // to 2 pick the first and 3 to 5 the second.
-            if (roll <= p.Weighting)
+            // For weights 2 and 3, rolls 0 and 1 pick the first and 2 to 4 the second.
+            if (roll < p.Weighting)
             {
                 return p;
             }

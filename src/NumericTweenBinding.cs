@@ -151,6 +151,7 @@ public class NumericTweenBinding : MonoBehaviour, IBinding
 		
 		if( p1 != null)
 		{
+			p1.OnChange -= listener;
 			p1.OnChange += listener;
 			return;
 		}
@@ -159,6 +160,7 @@ public class NumericTweenBinding : MonoBehaviour, IBinding
 		
 		if( p2 != null)
 		{
+			p2.OnChange -= listener;
 			p2.OnChange += listener;
 			return;
 		}
@@ -275,6 +277,8 @@ public class NumericTweenBinding : MonoBehaviour, IBinding
 		
 		if( p1 != null)
 		{
+			// The cache is updated first, so OnDestChange does not take this write for a jump.
+			destValue = newValue;
 			p1.SetValue( newValue );
 			return newValue;
 		}

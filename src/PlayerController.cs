@@ -401,7 +401,7 @@ public class PlayerController : Singleton<PlayerController> {
 		float distance = 0;
 		// The plane through the player uses its position direction as normal, i.e. the surface
 		// tangent of a world centred on the origin.
-		Plane plane = new Plane(t.position, t.position.normalized);
+		Plane plane = new Plane(t.position.normalized, t.position);
 		if (!plane.Raycast(ray, out distance)) {
 			return Vector3.zero;
 		}

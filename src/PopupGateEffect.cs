@@ -16,7 +16,7 @@ public class PopupGateEffect : TimedGateEffect
 	Vector3 gateVelocity = Vector3.zero;
 	
 	Vector3 gateTargetScale = Vector3.one;
-	Vector3 gateScaleVelocity = Vector3.one;
+	Vector3 gateScaleVelocity = Vector3.zero;
 	
 	Transform gateTransform;
 

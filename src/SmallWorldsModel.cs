@@ -101,7 +101,7 @@ public class SmallWorldsModel : Singleton<SmallWorldsModel>, ISmallWorldsModel
 	{
 		Responder<UserJson> responder = swManager.Login (credentials);
 
-		SaveCredentials (credentials);
+		responder.Success += delegate { SaveCredentials (credentials); };
 		responder.Success += UpdateUser;
 
 		return responder;

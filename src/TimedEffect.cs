@@ -32,8 +32,8 @@ public abstract class TimedEffect : MonoBehaviour, IActivateable
 	}
 	
 	/// <summary>
-	/// The playing flag guards against a second timer chain. Stopping and replaying before a
-	/// pending Invoke fires can still leave two chains running.
+	/// The playing flag guards against a second timer chain; Stop cancels a pending Invoke, so a
+	/// replay starts the only chain.
 	/// </summary>
 	public void Play()
 	{
@@ -55,6 +55,8 @@ public abstract class TimedEffect : MonoBehaviour, IActivateable
 		}
 		
 		playing = false;
+		CancelInvoke( "ScheduleEffect" );
+		CancelInvoke( "UpdateEffect" );
 	}
 
 	void ScheduleEffect()

@@ -12,7 +12,7 @@ public class ZapGateEffect : TrapGateEffect
 		base.Start();
 
 		// The base Start does not call OpenGateEffect for a gate that starts open, so it is called
-		// here to hide it. That also cancels the arc invoke before the one below is started.
+		// here to hide it. The arc runs only while the gate is closed.
 		if ( IsOpen() )
 		{
 			OpenGateEffect();
@@ -21,7 +21,10 @@ public class ZapGateEffect : TrapGateEffect
 		arc = Gate.GetComponent<LineRenderer>();
 		arc.SetVertexCount( ArcVertexCount );
 		
-		InvokeRepeating( "UpdateGateArc", 0f, .05f );
+		if ( !IsOpen() )
+		{
+			InvokeRepeating( "UpdateGateArc", 0f, .05f );
+		}
 	}
 	
 	protected override void OpenGateEffect()

@@ -148,8 +148,25 @@ public class AdvertisingTests : World
 	}
 
 	[Fact]
-	public void ZeroWeightsGiveNoProvider()
+	public void TheConfigTakesFractionsAndEachWeightSetsItsProvidersOdds()
 	{
+		AdvertisingConfig config = new AdvertisingConfig();
+		config.FromJson("{\"FlurryWeighting\":2,\"ChartBoostWeighting\":3,\"InterstitialMinInterval\":0.5,\"TryAnotherProviderTimeframe\":2.5}");
+		Assert.True(config.Loaded);
+		Assert.Equal(0.5f, config.InterstitialMinInterval);
+		Assert.Equal(2.5f, config.TryAnotherProviderTimeframe);
+
+		Random.seed = 1;
+		int flurryFirst = 0;
+		for (int i = 0; i < 10000; i++)
+		{
+			if (InterstitailPriorityList.Create(config)[0].Provider == AdvertisingProvider.Flurry)
+			{
+				flurryFirst++;
+			}
+		}
+		Assert.InRange(flurryFirst, 3700, 4300);
+
 		Assert.Empty(InterstitailPriorityList.Create(new AdvertisingConfig()));
 	}
 }

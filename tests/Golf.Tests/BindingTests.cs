@@ -29,6 +29,10 @@ public class BindingTests : World
 		public Property<int> ScoreTweenedProperty { get { return _privateScoreTweenedProperty; } }
 		public int ScoreTweened { get { return ScoreTweenedProperty.GetValue(); } set { ScoreTweenedProperty.SetValue(value); } }
 
+		private readonly Property<float> _privateScoreShownProperty = new Property<float>();
+		public Property<float> ScoreShownProperty { get { return _privateScoreShownProperty; } }
+		public float ScoreShown { get { return ScoreShownProperty.GetValue(); } set { ScoreShownProperty.SetValue(value); } }
+
 		private readonly Property<bool> _privateTweeningProperty = new Property<bool>();
 		public Property<bool> TweeningProperty { get { return _privateTweeningProperty; } }
 		public bool Tweening { get { return TweeningProperty.GetValue(); } set { TweeningProperty.SetValue(value); } }
@@ -121,6 +125,10 @@ public class BindingTests : World
 			tween.DestPath = "ScoreTweened";
 			tween.FlagPath = "Tweening";
 			tween.Duration = 1;
+			NumericTweenBinding shown = Child("Shown", typeof(NumericTweenBinding)).GetComponent<NumericTweenBinding>();
+			shown.SourcePath = "Score";
+			shown.DestPath = "ScoreShown";
+			shown.Duration = 1;
 		});
 		Engine.Step(0.03f);
 		bool finished = false;
@@ -131,10 +139,12 @@ public class BindingTests : World
 
 		Assert.True(view.Tweening);
 		Assert.InRange(view.ScoreTweened, 30, 70);
+		Assert.InRange(view.ScoreShown, 30, 70);
 
 		Engine.Run(0.7f);
 
 		Assert.Equal(100, view.ScoreTweened);
+		Assert.Equal(100f, view.ScoreShown);
 		Assert.False(view.Tweening);
 		Assert.True(finished);
 	}

@@ -51,6 +51,19 @@ public class GateTests : World
 	}
 
 	[Fact]
+	public void ATrapDisarmedAndFiredAgainKeepsOneCycle()
+	{
+		SpikePadEffect spikes = Gate<SpikePadEffect>("Spikes");
+		Engine.Run(0.5f);
+
+		spikes.Disarm();
+		spikes.Fire();
+		Engine.Run(2.6f);
+
+		Assert.Equal(2, activations);
+	}
+
+	[Fact]
 	public void AButtonPadActivatesWhenTouchedAndTintsItsButton()
 	{
 		ButtonPadEffect pad = Gate<ButtonPadEffect>("Button", typeof(MeshRenderer));

@@ -56,6 +56,20 @@ public class LevelTests : World
 	}
 
 	[Fact]
+	public void AShotFromHighAboveThePlanetRunsAlongItsSurface()
+	{
+		Load("Level1");
+		Ball.transform.position = new Vector3(0, 3, 0);
+		Engine.Step(1f / 30);
+
+		Shoot();
+		Engine.Step(1f / 30);
+
+		Assert.True(Ball.rigidbody.velocity.magnitude > 1);
+		Assert.Equal(90f, Vector3.Angle(Ball.rigidbody.velocity, Vector3.up), 0);
+	}
+
+	[Fact]
 	public void TheClockRunningOutFailsTheLevelAndRetriesIt()
 	{
 		Load("Level1");

@@ -210,6 +210,13 @@ public class PlayerEffectTests : World
 		GameObject launched = GameObject.Find("Firework(Clone)");
 		Assert.InRange(launched.transform.position.magnitude, 6, 7);
 		Assert.Equal(Color.white, launched.particleSystem.startColor);
+
+		fireworks.MaxSpawn = 2;
+		fireworks.MinPeriod = fireworks.MaxPeriod = 1;
+		Engine.Run(4.1f);
+		int before = Object.FindObjectsOfType(typeof(FireworksEffectController)).Length;
+		Engine.Run(10.5f);
+		Assert.True(Object.FindObjectsOfType(typeof(FireworksEffectController)).Length - before > 11);
 	}
 
 	[Fact]

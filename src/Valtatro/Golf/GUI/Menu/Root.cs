@@ -545,6 +545,8 @@ namespace Valtatro.Golf.GUI.Menu
                 return;
             }
             Debug.LogWarning("Next level animation did not complete within the expected timeframe");
+            DraggableCameraSelectionBinding.Stable -= OnNextGalaxySelectionComplete;
+            DraggableCameraSelectionBinding.Stable -= OnNextLevelSelectionComplete;
             StopNextLevelAnimation();
         }
         
@@ -647,6 +649,7 @@ namespace Valtatro.Golf.GUI.Menu
 
         private void StopNextLevelAnimation() {
             NextLevelAnimationActive = false;
+            ViewModel.CancelInvoke("TimeoutNextLevelAnimation");
             EnableInput();
         }
         

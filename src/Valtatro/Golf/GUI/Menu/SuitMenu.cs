@@ -302,7 +302,7 @@ namespace Valtatro.Golf.GUI.Menu
         public void Wear()
         {
             var suit = Suits.SelectedItem;
-            if (suit.Locked) {
+            if (suit == null || suit.Locked) {
                 return;
             }
             string wearId = suit.Id;

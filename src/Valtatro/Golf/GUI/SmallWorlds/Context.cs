@@ -121,6 +121,8 @@ namespace Valtatro.Golf.GUI.SmallWorlds
 		public void Logout()
 		{
 			this.Loading = true;
+			this.Error = false;
+			this.ErrorMessage = string.Empty;
 			Responder<ServiceResult> r = root.Model.Logout();
 			r.Success += LogoutSuccess;
 			r.Error += LogoutError;

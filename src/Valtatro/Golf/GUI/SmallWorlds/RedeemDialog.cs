@@ -203,6 +203,7 @@ namespace Valtatro.Golf.GUI.SmallWorlds
 		{
 			Loading = false;
 			loadingCount = 0;
+			Success = false;
 			Error = false;
 			ErrorMessage = string.Empty;
 
