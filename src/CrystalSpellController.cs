@@ -20,10 +20,10 @@ public class CrystalSpellController : Singleton<CrystalSpellController>
     public void Activate(Vector3 screenPos)
     {
         // Crystals counts from one; with zero crystals the index is -1 and the lookup fails.
-        int crystalCount = Singleton<GameManager>.Instance.LocalPlayer.Crystals - 1;
+        int crystalIndex = Singleton<GameManager>.Instance.LocalPlayer.Crystals - 1;
 
         // Index 0 is the first crystal slot, so the newest crystal is at Crystals - 1.
-        Transform dstTransform = CrystalTable.children[crystalCount];
+        Transform dstTransform = CrystalTable.children[crystalIndex];
 
         GameObject obj = PoolManager.Spawn(Effect);
         // Parenting before setting position and scale puts the effect in this controller's UI

@@ -522,14 +522,14 @@ public class PlayerController : Singleton<PlayerController> {
 
 		// For the first two seconds of play the rolling animation and idle sounds stay off.
 		bool entering = Time.time < 2;
-		bool idle = !entering && !dead && IsMoving();
+		bool rolling = !entering && !dead && IsMoving();
 
-		animator.SetBool("Rolling", idle);
+		animator.SetBool("Rolling", rolling);
 		if (dead) {
 			int death = GetDeathAnimation(deathDamage);
 			animator.SetInteger("Death", death);
 		}
-		if (!idle) {
+		if (!rolling) {
 			UpdateRotation();
 		}
 
@@ -542,7 +542,7 @@ public class PlayerController : Singleton<PlayerController> {
 			float r2 = UnityEngine.Random.Range(0f, 1f);
 			if (!entering
 				&& !gameManager.Game.Ended
-			    && !idle
+			    && !rolling
 			    && r2 < IdleSoundProbability) {
 				PlayRandomIdleSound(random);
 			}

@@ -11,11 +11,11 @@ public class PlayerSuitMaterial : MonoBehaviour {
 	}
 
 	private void UpdateSuit() {
-		PlayerSuit suitD = Singleton<LevelManager>.Instance.CurrentSuit;
-		if (suitD == null) {
+		PlayerSuit playerSuit = Singleton<LevelManager>.Instance.CurrentSuit;
+		if (playerSuit == null) {
 			return;
 		}
-		Suit suit = suitD.Suit;
+		Suit suit = playerSuit.Suit;
 		if (suit == null) {
 			return;
 		}

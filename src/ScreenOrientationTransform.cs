@@ -10,14 +10,14 @@ public class ScreenOrientationTransform : MonoBehaviour {
 	private void Awake()
 	{
 		go = gameObject;
-		UpdateScale();
+		UpdateTransform();
 	}
 
 	private void Update()
 	{
 		if (portrait != ScreenOrientationController.Instance.Portrait)
 		{
-			UpdateScale();
+			UpdateTransform();
 		}
 	}
 
@@ -25,7 +25,7 @@ public class ScreenOrientationTransform : MonoBehaviour {
 	/// Copies world position and rotation but local scale from the reference transforms. Both must
 	/// be assigned.
 	/// </summary>
-	private void UpdateScale()
+	private void UpdateTransform()
 	{
 		portrait = ScreenOrientationController.Instance.Portrait;
 

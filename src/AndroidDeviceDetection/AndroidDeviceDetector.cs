@@ -79,15 +79,15 @@ namespace AndroidDeviceDetection
       
       foreach(string row in rows) {
         string rowModel = row.Substring(0, row.IndexOf(','));
-        string lowerCass = rowModel.ToLower();
+        string lowerCaseRowModel = rowModel.ToLower();
 
         // Rows not mentioning the vendor are skipped outright, so a vendor-prefixed model never
         // matches another brand.
-        if (hasTargetVendor == true && lowerCass.IndexOf(targetVendor) < 0) {
+        if (hasTargetVendor == true && lowerCaseRowModel.IndexOf(targetVendor) < 0) {
           continue;
         }
 
-        int distance = Levenshtein.Distance(lowerCaseTargetModel, lowerCass);
+        int distance = Levenshtein.Distance(lowerCaseTargetModel, lowerCaseRowModel);
 
         if (hasTargetId == true) {
           string rowId = GuessModelId(rowModel);
