@@ -32,15 +32,7 @@ public class AdMobAndroidInterstitial : Interstitial<AdMobAndroidInterstitial>
     {
         served = false;
 
-        bool result = false;
-        // result is always true, so the failure branch below never runs.
         AdMobAndroid.requestInterstital(publisherId);
-        result = true;
-
-        if (!result)
-        {
-            return false;
-        }
 
         fetching = true;
 
@@ -49,13 +41,7 @@ public class AdMobAndroidInterstitial : Interstitial<AdMobAndroidInterstitial>
 
     public override bool Show()
     {
-        bool result = false;
         AdMobAndroid.displayInterstital();
-        result = true;
-        if (!result)
-        {
-            return false;
-        }
 
         showing = true;
 

@@ -182,7 +182,7 @@ public class AdvertisingManager : Singleton<AdvertisingManager>
         }
         // Always true here because the error case has just returned, so this load always bypasses
         // the cache.
-        bool ignoreCache = (config.Error == null) ? true : false;
+        bool ignoreCache = config.Error == null;
         ConfigResponder responder = Singleton<ConfigManager>.Instance.Load(ignoreCache);
         config.Loaded = false;
         config.Error = null;
@@ -541,6 +541,5 @@ public class AdvertisingManager : Singleton<AdvertisingManager>
     {
         GameObject go = new GameObject("AdvertisingManager");
         go.AddComponent("AdvertisingManager");
-        return;
     }
 }

@@ -31,27 +31,15 @@ public class ChartBoostAndroidInterstitial : Interstitial<ChartBoostAndroidInter
     {
         served = false;
 
-        bool started = false;
         // The plugin call returns nothing, so this always reports started; the result comes back
         // through the cache events.
         ChartBoostAndroid.cacheInterstitial(null);
-        started = true;
-        if (!started)
-        {
-            return false;
-        }
         return true;
     }
 
     public override bool Show()
     {
-        bool started = false;
         ChartBoostAndroid.showInterstitial(null);
-        started = true;
-        if (!started)
-        {
-            return false;
-        }
         return true;
     }
 

@@ -19,22 +19,12 @@ public class ChartBoostIosInterstitial : Interstitial<ChartBoostIosInterstitial>
     {
         served = false;
 
-        bool started = false;
-        if (!started)
-        {
-            return false;
-        }
-        return true;
+        return false;
     }
 
     public override bool Show()
     {
-        bool started = false;
-        if (!started)
-        {
-            return false;
-        }
-        return true;
+        return false;
     }
 
     private void didFailToLoadInterstitialEvent(string location)

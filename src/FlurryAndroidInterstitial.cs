@@ -27,28 +27,16 @@ public class FlurryAndroidInterstitial : Interstitial<FlurryAndroidInterstitial>
     {
         served = false;
 
-        bool started = false;
         FlurryAndroid.fetchAdsForSpace(interstitialAdSpace, FlurryAdPlacement.INTERSTITIAL_GAME_BOARD);
-        started = true;
-        if (!started)
-        {
-            return false;
-        }
         fetching = true;
         return true;
     }
 
     public override bool Show()
     {
-        bool started = false;
         // Returns before the plugin reports anything; the timeout in the manager covers no
         // callback.
         FlurryAndroid.displayAd(interstitialAdSpace, FlurryAdPlacement.INTERSTITIAL_GAME_BOARD, 1000);
-        started = true;
-        if (!started)
-        {
-            return false;
-        }
         showing = true;
         return true;
     }

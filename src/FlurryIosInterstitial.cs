@@ -20,22 +20,12 @@ public class FlurryIosInterstitial : Interstitial<FlurryIosInterstitial>
     {
         served = false;
 
-        bool started = false;
-        if (!started)
-        {
-            return false;
-        }
-        return true;
+        return false;
     }
 
     public override bool Show()
     {
-        bool started = false;
-        if (!started)
-        {
-            return false;
-        }
-        return true;
+        return false;
     }
 
     private void spaceDidDismissEvent(string adSpace)
