@@ -89,8 +89,7 @@ public class HudModel : MonoBehaviour, IHudModel
 	/// </summary>
 	public IapResponder RemoveAds()
     {
-        IapResponder responder = null;
-        responder = Singleton<IabManager>.Instance.RemoveAds();
+        IapResponder responder = Singleton<IabManager>.Instance.RemoveAds();
         responder.Success += PurchaseSuccess;
         responder.Error += PurchaseError;
 
@@ -122,38 +121,38 @@ public class HudModel : MonoBehaviour, IHudModel
 
 	private void PromptUserToGoBack() {
 		// Only one exit alert at a time, so the handlers are never subscribed twice.
-		if (this.prompting) {
+		if (prompting) {
 			return;
 		}
 		// The alert handlers stay subscribed only while the prompt is open. OnBackPromptFinished
 		// removes them.
-		EtceteraAndroidManager.alertButtonClickedEvent += new Action<string>(this.OnBackPromptButton);
-		EtceteraAndroidManager.alertCancelledEvent += new Action(this.OnBackPromptCancelled);
+		EtceteraAndroidManager.alertButtonClickedEvent += OnBackPromptButton;
+		EtceteraAndroidManager.alertCancelledEvent += OnBackPromptCancelled;
 		EtceteraAndroid.showAlert("Exit level?", "Are you sure you wish to exit the current level?", "Yes", "No");
-		this.prompting = true;
+		prompting = true;
 	}
 
 	private void OnBackPromptButton(string button) {
 		// Unsubscribe before acting, so a later unrelated alert never reaches these handlers.
-		this.OnBackPromptFinished();
+		OnBackPromptFinished();
 		// Must match the button label passed to showAlert above.
 		if (button == "Yes") {
 			// Resume before Menu so the level menu is not loaded while the game is paused.
-			this.Resume();
-			this.Menu();
+			Resume();
+			Menu();
 		}
 	}
 
 	private void OnBackPromptCancelled() {
-		this.OnBackPromptFinished();
+		OnBackPromptFinished();
 	}
 
 	private void OnBackPromptFinished() {
 		// Removing a new delegate instance works because delegates compare equal on target and
 		// method.
-		EtceteraAndroidManager.alertButtonClickedEvent -= new Action<string>(this.OnBackPromptButton);
-		EtceteraAndroidManager.alertCancelledEvent -= new Action(this.OnBackPromptCancelled);
-		this.prompting = false;
+		EtceteraAndroidManager.alertButtonClickedEvent -= OnBackPromptButton;
+		EtceteraAndroidManager.alertCancelledEvent -= OnBackPromptCancelled;
+		prompting = false;
 	}
 
     void Show()

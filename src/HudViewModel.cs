@@ -26,6 +26,6 @@ public class HudViewModel : MonoBehaviour
 		{
 			return;
 		}
-		this.Model.HandleBackButton();
+		Model.HandleBackButton();
     }
 }

@@ -17,41 +17,41 @@ public class Throbber : MonoBehaviour
 	// Use this for initialization.
 	public void Start()
 	{
-		this.t = base.transform;
+		t = transform;
 		// Equal min and max turns the effect off, and the scale set in the editor is left alone.
-		if (this.MinThrob != this.MaxThrob)
+		if (MinThrob != MaxThrob)
 		{
-			this.t.localScale = new Vector3(this.MinThrob + 0.001f, this.MinThrob, this.MinThrob + 0.001f);
+			t.localScale = new Vector3(MinThrob + 0.001f, MinThrob, MinThrob + 0.001f);
 		}
-		if (this.MinBob != this.MaxBob)
+		if (MinBob != MaxBob)
 		{
-			this.t.localPosition = new Vector3(0f, this.MinBob, 0f);
+			t.localPosition = new Vector3(0f, MinBob, 0f);
 		}
 	}
 
 	// Update is called once per frame.
 	public void Update()
 	{
-		if (this.MinThrob != this.MaxThrob)
+		if (MinThrob != MaxThrob)
 		{
 			// Sine mapped from -1..1 to 0..1. At ThrobRate 2 one full pulse takes about 3.14
 			// seconds.
-			float throbPhase = 0.5f + Mathf.Sin(Time.time * this.ThrobRate) * 0.5f;
-			float scale = this.MinThrob + (this.MaxThrob - this.MinThrob) * throbPhase;
+			float throbPhase = 0.5f + Mathf.Sin(Time.time * ThrobRate) * 0.5f;
+			float scale = MinThrob + (MaxThrob - MinThrob) * throbPhase;
 			// X and Z get 0.001 more than Y, so the object is never exactly uniform in scale.
-			this.t.localScale = new Vector3(scale + 0.001f, scale, scale + 0.001f);
+			t.localScale = new Vector3(scale + 0.001f, scale, scale + 0.001f);
 		}
-		if (this.MinBob != this.MaxBob)
+		if (MinBob != MaxBob)
 		{
-			float bobPhase = 0.5f + Mathf.Sin(Time.time * this.BobRate) * 0.5f;
-			float y = this.MinBob + (this.MaxBob - this.MinBob) * bobPhase;
+			float bobPhase = 0.5f + Mathf.Sin(Time.time * BobRate) * 0.5f;
+			float y = MinBob + (MaxBob - MinBob) * bobPhase;
 			// X and Z are set to 0, so bobbing pins the object to its parent's vertical axis.
-			this.t.localPosition = new Vector3(0f, y, 0f);
+			t.localPosition = new Vector3(0f, y, 0f);
 		}
-		if (this.RotateRate.x != 0f || this.RotateRate.y != 0f || this.RotateRate.z != 0f)
+		if (RotateRate.x != 0f || RotateRate.y != 0f || RotateRate.z != 0f)
 		{
 			// RotateRate is in degrees per second, so spin speed does not depend on frame rate.
-			this.t.Rotate(this.RotateRate * Time.deltaTime, Space.Self);
+			t.Rotate(RotateRate * Time.deltaTime, Space.Self);
 		}
 	}
 }
