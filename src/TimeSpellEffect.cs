@@ -31,7 +31,7 @@ public class TimeSpellEffect : MonoBehaviour
         float deltaY = toPos.y - fromPos.y;
         // Direction of travel in degrees. Subtracting 90 points the effect's up axis along the
         // path: straight up (0,1) gives 90, so rotation is 0.
-        float angleDeg = Mathf.Atan2(deltaY, deltaX) * 180 / Mathf.PI;
+        float angleDeg = Mathf.Atan2(deltaY, deltaX) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(new Vector3(0, 0, angleDeg-90));
 
     }
@@ -45,10 +45,10 @@ public class TimeSpellEffect : MonoBehaviour
     public void TweenFinished()
     {
 		// Tweens reset before despawning so a reused instance plays from the start.
-		this.tweenPosition.Reset();
-		this.tweenAlpha.Reset();
-		this.tweenScale.Reset();
-		PoolManager.Despawn(base.gameObject);
+		tweenPosition.Reset();
+		tweenAlpha.Reset();
+		tweenScale.Reset();
+		PoolManager.Despawn(gameObject);
     }
 
 }

@@ -109,8 +109,8 @@ namespace Quality
 			// Values step up by one and wrap after 4. For example, 3 becomes 4, and 4 becomes -1.
 			int value = (int)SpecifiedQuality + 1;
 			
-			if (value > 4)
-				value = -1;
+			if (value > (int)Level.Beautiful)
+				value = (int)Level.Auto;
 			
 			SpecifiedQuality = (Level)value;
 			// The setter only changes the in-memory settings, so the cycle is persisted here.
